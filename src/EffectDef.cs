@@ -1,0 +1,4 @@
+// 使用するエフェクト
+public class EffectDef
+{
+}

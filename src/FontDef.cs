@@ -1,0 +1,7 @@
+namespace Telvefen
+{
+	// 使用するフォント
+	public class FontDef
+	{
+	}
+}

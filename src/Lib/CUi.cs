@@ -1,0 +1,9 @@
+namespace Telvefen.Lib
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	public class CUi
+	{
+	}
+}
