@@ -221,8 +221,8 @@ public class CDBParam
 	{
 		int num = 0;
 		var rankTop = ItemUtility.GetItemRankTop( rankGroup );
-		// Adds up the counts for StructNum consecutive ranks, starting at the group's first rank.
-		for( int i = 0; i < (int)ItemRankGroup.StructNum; i++ ) {
+		// Adds up the counts for the group's ranks, one per rarity, starting at its first rank.
+		for( int i = 0; i < (int)ItemRarity.Num; i++ ) {
 			num += GetItemKindNum( type, rankTop+i );
 		}
 		return num;

@@ -28,14 +28,14 @@ private void AddKeyList_Explode( float scale )
 	float key_delta_time = 0.025f;
 	
 	key_list = spr.CreateKeyList( SpriteAnimType.ChangeSprite );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_1 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_2 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_3 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_4 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_5 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_6 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_7 );
-	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteListId.EFFECT_DAMAGE_FIRE_EXPLODE_01_8 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_01 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_02 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_03 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_04 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_05 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_06 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_07 );
+	key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal, key_delta_time, (int)SpriteDataId.EFFECT_DAMAGE_FIRE_EXPLODE_08 );
 	// Passing true here lets the animation finish without waiting on this list's end.
 	key_list.SetIgnoreEnd( true );
 }
@@ -114,12 +114,12 @@ private void AddKeyList_DamageThunder_Shock( float delay, float interval, int po
 		key_list = spr.CreateKeyList( SpriteAnimType.ChangeSprite );
 		key_list.SetDelayTime( delay );
 
-		// Right-facing shocks use frames 1 to 5 and left-facing ones use frames 6 to 10.
-		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_1:(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_6 );
-		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_2:(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_7 );
-		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_3:(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_8 );
-		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_4:(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_9 );
-		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_5:(int)SpriteListId.EFFECT_DAMAGE_THUNDER_SHOCK_01_10 );
+		// Right-facing shocks use frames 01 to 05 and left-facing ones the _R_ frames 01 to 05.
+		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_01:(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_R_01 );
+		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_02:(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_R_02 );
+		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_03:(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_R_03 );
+		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_04:(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_R_04 );
+		key_list.AddKeyData1( SpriteAnimCategory.Invalid, CInterpolate.Type.Normal,     1.0f/30.0f, (!left)?(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_05:(int)SpriteDataId.EFFECT_DAMAGE_THUNDER_SHOCK_R_05 );
 		key_list.SetIgnoreEnd( true );
 
 		delay += interval;

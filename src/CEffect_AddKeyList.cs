@@ -965,25 +965,25 @@ namespace Telvefen
 						{
 						// Small HP uses the same sprites as large HP but at half the scales (0.5 /
 						// 0.2).
-						case EffectId.RecoveryHp_S:	spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_524 + i );		scale_b = 0.5f;	scale_c = 0.2f; break;
-						case EffectId.RecoveryHp_L:	spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_524 + i );		break;
-						case EffectId.RecoveryMp:	spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_527 + i );		break;
+						case EffectId.RecoveryHp_S:	spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryHp_S + i );		scale_b = 0.5f;	scale_c = 0.2f; break;
+						case EffectId.RecoveryHp_L:	spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryHp_S + i );		break;
+						case EffectId.RecoveryMp:	spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryMp_S + i );		break;
 						case EffectId.RecoveryHpAndMp:
 							{
 								// For combined HP and MP, each pass picks the HP or the MP family
 								// at random.
 								if( Utility.RAND_BS( 0, 2 ) == 0 )
 								{
-									spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_524 + i );
+									spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryHp_S + i );
 								}
 								else
 								{
-									spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_527 + i );
+									spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryMp_S + i );
 								}
 							}
 							break;
 						case EffectId.RecoveryAbnormalStatus:
-							spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_530 + i );		
+							spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryAbnormalStatus_S + i );		
 							mv_z = 0;
 							
 							scale_b = 1.0f;
@@ -992,7 +992,7 @@ namespace Telvefen
 							scale_c = 2.0f;
 							break;
 						case EffectId.RecoveryElixir:
-							spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryCommon_533 + i );
+							spr_id = (SpriteDataId)( (int)SpriteDataId.Effect_RecoveryElixir_S + i );
 							// The elixir doubles the X range to 60 and removes the Z drift.
 							mv_x = ( 30 * 2 );
 							mv_z = 0;
@@ -1899,12 +1899,12 @@ namespace Telvefen
 					
 					for( i = 0; i < 2; i ++ )
 					{
-						// Pass 0 uses FIELD_01 and turns clockwise (+360); pass 1 uses FIELD_02
+						// Pass 0 uses FIELD and turns clockwise (+360); pass 1 uses FIELD_ADD
 						// and turns the other way (−360).
 						is_up_down = ( i == 0 );
 					
 						//	id
-						id = ( is_up_down )? SpriteDataId.EFFECT_GRAVITY_FIELD_01: SpriteDataId.EFFECT_GRAVITY_FIELD_02;
+						id = ( is_up_down )? SpriteDataId.EFFECT_GRAVITY_FIELD: SpriteDataId.EFFECT_GRAVITY_FIELD_ADD;
 					
 						//	time
 						time1 = ( is_up_down )? 0.4f: 0.2f;
@@ -2727,12 +2727,12 @@ namespace Telvefen
 					//	雷
 					for( i = 0; i < 2; i ++ )
 					{
-						SpriteDataId	id = ( i == 0 )? SpriteDataId.EFFECT_DAMAGE_THUNDER_01: (SpriteDataId)((int)SpriteDataId.EFFECT_DAMAGE_THUNDER_01 + 3);
+						SpriteDataId	id = ( i == 0 )? SpriteDataId.EFFECT_LIGHTNING_01: (SpriteDataId)((int)SpriteDataId.EFFECT_LIGHTNING_01 + 3);
 
 						spr		= GetUsableSprite();
 						
 						// Both bolts start from the same random frame.
-						spr.OnInitFromSpriteDataId( (SpriteDataId)((int)SpriteDataId.EFFECT_DAMAGE_THUNDER_01 + seed ) );
+						spr.OnInitFromSpriteDataId( (SpriteDataId)((int)SpriteDataId.EFFECT_LIGHTNING_01 + seed ) );
 						
 						spr.SetAlpha( 0 );
 						
@@ -2831,11 +2831,11 @@ namespace Telvefen
 					//	雷
 					for( i = 0; i < 2; i ++ )
 					{
-						SpriteDataId	id = ( i == 0 )? SpriteDataId.EFFECT_DAMAGE_THUNDER_01: (SpriteDataId)((int)SpriteDataId.EFFECT_DAMAGE_THUNDER_01 + 3);
+						SpriteDataId	id = ( i == 0 )? SpriteDataId.EFFECT_LIGHTNING_01: (SpriteDataId)((int)SpriteDataId.EFFECT_LIGHTNING_01 + 3);
 
 						spr		= GetUsableSprite();
 						
-						spr.OnInitFromSpriteDataId( (SpriteDataId)((int)SpriteDataId.EFFECT_DAMAGE_THUNDER_01 + seed ) );
+						spr.OnInitFromSpriteDataId( (SpriteDataId)((int)SpriteDataId.EFFECT_LIGHTNING_01 + seed ) );
 						
 						spr.SetAlpha( 0 );
 						

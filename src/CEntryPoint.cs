@@ -1,6 +1,5 @@
 using UnityEngine;
 using Telvefen.Lib;
-using MT = Telvefen.Lib.MathUtility;
 
 namespace Telvefen
 {

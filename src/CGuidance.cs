@@ -86,10 +86,10 @@ namespace Telvefen
 				CDBSkillData skill_data = null;
 				
 				switch( (ActionGrade)(i) ){
-				case ActionGrade.Grade1:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Square);		break;
-				case ActionGrade.Grade2:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Cross);		break;
-				case ActionGrade.Grade3:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Triangle);		break;
-				case ActionGrade.Grade4:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Circle);		break;
+				case ActionGrade.G1:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Square);		break;
+				case ActionGrade.G2:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Cross);		break;
+				case ActionGrade.G3:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Triangle);		break;
+				case ActionGrade.G4:	skill_data = play_data.GetSkillDataFromActionType(ActionType.Circle);		break;
 				}
 
 				// アイコン
@@ -101,9 +101,9 @@ namespace Telvefen
 
 					// LV
 					spr = m_Spr[(int)(SprId.Btn_Action1_Lv)+base_spr_id];
-					// The level sprites are assumed to be consecutive starting at Lv_1. A level of
-					// 1 maps to Lv_1 itself.
-					spr.SetFromSpriteDataId( SpriteDataId.Lv_1 + skill_data.m_Level - 1 );
+					// The level sprites are assumed to be consecutive starting at IconValue_01. A level of
+					// 1 maps to IconValue_01 itself.
+					spr.SetFromSpriteDataId( SpriteDataId.IconValue_01 + skill_data.m_Level - 1 );
 					spr.SetVisible( true );
 				}
 				else {
@@ -172,9 +172,9 @@ namespace Telvefen
 
 					spr = m_Spr[(int)(SprId.Btn_ExpendItem_Value)];
 					// The item count is drawn as a single sprite chosen by offset from
-					// Guidance_No_0. This assumes the count fits the range of consecutive digit
+					// Value_S_White_0. This assumes the count fits the range of consecutive digit
 					// sprites.
-					spr.SetFromSpriteDataId( SpriteDataId.Guidance_No_0 + num );
+					spr.SetFromSpriteDataId( SpriteDataId.Value_S_White_0 + num );
 					spr.SetPos( circle.x + 24, circle.y + 20 );
 					spr.SetVisible( true );
 
@@ -474,7 +474,7 @@ namespace Telvefen
 				m_Spr[(int)(SprId.Btn_ExpendItem_Value)].SetColor( num <= 0 ? LibDef.COLOR_LIGHT_GRAY : LibDef.COLOR_WHITE );
 
 				if( num != m_ExpendItemNum ){
-					m_Spr[(int)(SprId.Btn_ExpendItem_Value)].SetFromSpriteDataId( SpriteDataId.Guidance_No_0 + num );
+					m_Spr[(int)(SprId.Btn_ExpendItem_Value)].SetFromSpriteDataId( SpriteDataId.Value_S_White_0 + num );
 					m_ExpendItemNum = num;
 				}
 			}
@@ -619,14 +619,14 @@ namespace Telvefen
 								// the last two digits.
 								if( visible_time >= 10 ){
 									value = (visible_time / 10) % 10;
-									data.m_SprValue2.SetFromSpriteDataId( SpriteDataId.Number_0 + value );
+									data.m_SprValue2.SetFromSpriteDataId( SpriteDataId.Value_S_White_0 + value );
 									data.m_SprValue2.SetPos( num_x, num_y );
 									data.m_SprValue2.OnRender();
 								}
 								num_x += num_w;
 
 								value = visible_time % 10;
-								data.m_SprValue3.SetFromSpriteDataId( SpriteDataId.Number_0 + value );
+								data.m_SprValue3.SetFromSpriteDataId( SpriteDataId.Value_S_White_0 + value );
 								data.m_SprValue3.SetPos( num_x, num_y );
 								data.m_SprValue3.OnRender();
 

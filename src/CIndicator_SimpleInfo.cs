@@ -404,9 +404,9 @@ public class CIndicator_SimpleInfo
 
                                 disp_obj = m_DispObj[(int)DispObjId.Spr_HaveNum];
                                 // The count is turned into a digit sprite by adding it to
-                                // PlayScr_ItemNum_N0, so the ItemNum sprites must be consecutive
+                                // Value_S_White_0, so the digit sprites must be consecutive
                                 // from N0 and the count must not run past the last one.
-                                disp_obj.GetSprite().SetFromSpriteDataId( (SpriteDataId)( (int)( SpriteDataId.PlayScr_ItemNum_N0 + num ) ) );
+                                disp_obj.GetSprite().SetFromSpriteDataId( (SpriteDataId)( (int)( SpriteDataId.Value_S_White_0 + num ) ) );
                                 disp_obj.SetPosOffset( 73.0f, 19.0f );
                                 disp_obj.SetVisible( true );
                             }
@@ -421,10 +421,10 @@ public class CIndicator_SimpleInfo
 
                                 // スキルランク.
                                 disp_obj = m_DispObj[(int)DispObjId.Spr_Lv];
-                                // Rank 1 maps to InfoIndicator_Text_LvG itself, rank 2 to the next
+                                // Rank 1 maps to InfoIndicator_Text_Grade1 itself, rank 2 to the next
                                 // id, and so on. A level of 0 or less would point before the first
                                 // rank sprite.
-                                disp_obj.GetSprite().SetFromSpriteDataId( (SpriteDataId)( (int)SpriteDataId.InfoIndicator_Text_LvG + ( data.m_SkillLevel-1 ) ) );
+                                disp_obj.GetSprite().SetFromSpriteDataId( (SpriteDataId)( (int)SpriteDataId.InfoIndicator_Text_Grade1 + ( data.m_SkillLevel-1 ) ) );
                                 disp_obj.SetPosOffset( 56.0f, 54.0f );
                                 disp_obj.SetVisible( true );
 
@@ -454,8 +454,8 @@ public class CIndicator_SimpleInfo
                     // ランク.
                     disp_obj = m_DispObj[(int)DispObjId.Spr_Lv];
                     // Uses the same rank-to-sprite offset as the grimoire case: m_Level 1 gives
-                    // InfoIndicator_Text_LvG.
-                    disp_obj.GetSprite().SetFromSpriteDataId( (SpriteDataId)( (int)SpriteDataId.InfoIndicator_Text_LvG + ( skill_data.m_Level-1 ) ) );
+                    // InfoIndicator_Text_Grade1.
+                    disp_obj.GetSprite().SetFromSpriteDataId( (SpriteDataId)( (int)SpriteDataId.InfoIndicator_Text_Grade1 + ( skill_data.m_Level-1 ) ) );
                     disp_obj.SetPosOffset( 56.0f, 54.0f );
                     disp_obj.SetVisible( true );
 

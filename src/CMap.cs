@@ -284,31 +284,31 @@ using Telvefen.Lib;
 
 				switch ( (MapLayerGroupType)i )
 				{
-				case MapLayerGroupType.LOW_1:
+				case MapLayerGroupType.Low1:
 					if ( slId_low1 != SpriteListId.Invalid )
 					{
-						idx		= (int)MapLayerGroupType.LOW_1 + 0;
+						idx		= (int)MapLayerGroupType.Low1 + 0;
 						sl_id	= slId_low1;
 					}
 					break;
-				case MapLayerGroupType.LOW_2:
+				case MapLayerGroupType.Low2:
 					if ( slId_low2 != SpriteListId.Invalid )
 					{
-						idx		= (int)MapLayerGroupType.LOW_1 + 1;
+						idx		= (int)MapLayerGroupType.Low1 + 1;
 						sl_id	= slId_low2;
 					}
 					break;
-				case MapLayerGroupType.HIGH_1:
+				case MapLayerGroupType.High1:
 					if ( slId_high1 != SpriteListId.Invalid )
 					{
-						idx		= (int)MapLayerGroupType.LOW_1 + 2;
+						idx		= (int)MapLayerGroupType.Low1 + 2;
 						sl_id	= slId_high1;
 					}
 					break;
-				case MapLayerGroupType.HIGH_2:
+				case MapLayerGroupType.High2:
 					if ( slId_high2 != SpriteListId.Invalid )
 					{
-						idx		= (int)MapLayerGroupType.LOW_1 + 3;
+						idx		= (int)MapLayerGroupType.Low1 + 3;
 						sl_id	= slId_high2;
 					}
 					break;
@@ -447,7 +447,7 @@ using Telvefen.Lib;
 			Vector2					posWork = s_Work_Vector2_1;
 
 			CMapData.CHeader		header		= m_MapData.GetHeader();
-			CMapData.CLayerData		layer_data	= m_MapData.GetLayerData()[(int)MapLayerType.MapObj];
+			CMapData.CLayerData		layer_data	= m_MapData.GetLayerData()[(int)MapLayerType.MapObject];
 
 			// チップサイズ
 			chipW = (header.m_ChipSizeW << 1);
@@ -941,7 +941,7 @@ using Telvefen.Lib;
 			return ( ret );
 		}
 
-		public bool					CheckThroughCollision( out Vector3 rColPos, Vector3 pos_begin, Vector3 pos_end, float thick, uint colChkBit )
+		public bool					CheckThroughCollision( out Vector3 rColPos, Vector3 pos_begin, Vector3 pos_end, float thick, uint colChkBit = MapCheckBit.Both | MapCheckBit.Ground )
 		{
 			int				idx;
 			int				cnt;
@@ -1246,7 +1246,7 @@ using Telvefen.Lib;
 			Vector2					posWork = s_Work_Vector2_1;
 
 			CMapData.CHeader		header = m_MapData.GetHeader();
-			CMapData.CLayerData		layer_event = m_MapData.GetLayerData()[(int)MapLayerType.Event];
+			CMapData.CLayerData		layer_event = m_MapData.GetLayerData()[(int)MapLayerType.EventPoint];
 
 			// チップサイズ
 			chipW = ( header.m_ChipSizeW << 1 );

@@ -104,12 +104,12 @@ public class CMapBuilder
 			bRender = true;
 			break;
 
-		// The batch count is added only after the camera reports End, so a batch is never skipped
+		// The batch count is added only after the camera returns to Idle, so a batch is never skipped
 		// while it is still being drawn.
 		case State.Rendering:
 
 			// 描画が完了するのを待つ
-			if( m_CameraRT.GetState() != CCameraRenderTexture.State.End ){
+			if( m_CameraRT.GetState() != CCameraRenderTexture.State.Idle ){
 				bRender = true;
 				break;
 			}

@@ -511,7 +511,7 @@ namespace Telvefen
 		}
 
 		// Yes/No確認設定.
-		public void SetYesNo( string text, CursorId cursor, bool bAutoClose )
+		public void SetYesNo( string text, CursorId cursor, bool bAutoClose = false )
 		{
 			m_Result = Result.Invalid;
 			m_Cursor = CursorId.Invalid;
@@ -576,7 +576,7 @@ namespace Telvefen
 		}
 
 		// ウェイト時間設定.
-		public void SetWaitTime( float min, float max )
+		public void SetWaitTime( float min, float max = -1.0f )
 		{
 			m_WaitTimeMin = min;
 			m_WaitTimeMax = max;

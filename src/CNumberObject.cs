@@ -45,19 +45,19 @@ namespace Telvefen {
 			SpriteDataId sprId = SpriteDataId.Invalid;
 			switch (type) {
 				case Type.Damage_White:
-					sprId = SpriteDataId.Value_F_White_0 + val;
+					sprId = SpriteDataId.Value_L_White_0 + val;
 					break;
 				case Type.Damage_Red:
-					sprId = SpriteDataId.Value_F_Red_0 + val;
+					sprId = SpriteDataId.Value_L_Red_0 + val;
 					break;
 				case Type.Damage_Purple:
-					sprId = SpriteDataId.Value_F_Purple_0 + val;
+					sprId = SpriteDataId.Value_L_Purple_0 + val;
 					break;
 				case Type.Recovery_Green:
-					sprId = SpriteDataId.Value_F_Green_0 + val;
+					sprId = SpriteDataId.Value_L_Green_0 + val;
 					break;
 				case Type.Recovery_Blue:
-					sprId = SpriteDataId.Value_F_Blue_0 + val;
+					sprId = SpriteDataId.Value_L_Blue_0 + val;
 					break;
 			}
 			m_Spr.OnInitFromSpriteDataId(sprId);

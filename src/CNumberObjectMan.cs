@@ -119,7 +119,7 @@ namespace Telvefen {
 		//数値追加
 		public void AddNumber(float x, float y, float z,
 								CNumberObject.Type type, int val,
-								float delay, bool bRandomPos) {
+								float delay, bool bRandomPos = false) {
 			int val_num;	// 値の桁数
 			// 値は何桁あるかを調べる
 			int digit = 0;

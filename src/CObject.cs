@@ -1290,7 +1290,7 @@ CObject : CReferenceCounter
 	}
 
 	public virtual void
-	End( EndType type )
+	End( EndType type = EndType.None )
 	{
 		End( type, null );
 	}
@@ -1315,7 +1315,7 @@ CObject : CReferenceCounter
 	{
 		switch( ev )
 		{
-			case	ObjectEventId.InterestedObject:
+			case	ObjectEventId.Hide:
 				{
 					SetVisible( false );
 				}
@@ -1861,7 +1861,7 @@ CObject : CReferenceCounter
 	}
 
 	public virtual void
-	SetCharaDir( CharaDir dir, bool bSetOpt )
+	SetCharaDir( CharaDir dir, bool bSetOpt = true )
 	{
 		m_CharaDir = dir;
 		
@@ -2723,7 +2723,7 @@ CObject : CReferenceCounter
 	}
 	
 	protected CObject_Bullet
-	CreateBullet_Simple( ObjectId obj_id, float x, float y, float z, ObjectSubType sub_type, float angle, float delay )
+	CreateBullet_Simple( ObjectId obj_id, float x, float y, float z, ObjectSubType sub_type, float angle = 0.0f, float delay = 0.0f )
 	{
 		CObject_Bullet		pObj;
 		

@@ -20,7 +20,7 @@ namespace Telvefen
 
 		public CObjectMan()
 		{
-			m_ObjListData = new CObjectListData[(int)ObjectType.Create_Count];
+			m_ObjListData = new CObjectListData[(int)ObjectType.Num];
 			for (int i = 0; i < m_ObjListData.Length; i++ )
 			{
 				m_ObjListData[i] = new CObjectListData();
@@ -55,7 +55,7 @@ namespace Telvefen
 
 		public void OnExit()
 		{
-			for (int i = 0; i < (int)ObjectType.Create_Count; i++ )
+			for (int i = 0; i < (int)ObjectType.Num; i++ )
 			{
 				RemoveObjectFromObjectType((ObjectType)i);
 			}
@@ -201,7 +201,7 @@ namespace Telvefen
 				CheckCollision_Map(
 					ObjectType.Player, ObjectForce.Invalid,
 					false, 
-					(uint)CMap.ChkType.WALL | (uint)CMap.ChkType.FLOOR);
+					(uint)MapCheckBit.Both | (uint)MapCheckBit.Ground);
 				CheckCollision_Map(
 					ObjectType.Bullet, ObjectForce.Player,
 					true, 
@@ -210,7 +210,7 @@ namespace Telvefen
 				CheckCollision_Map(
 					ObjectType.Enemy, ObjectForce.Enemy,
 					false, 
-					(uint)CMap.ChkType.WALL | (uint)CMap.ChkType.FLOOR);
+					(uint)MapCheckBit.Both | (uint)MapCheckBit.Ground);
 				CheckCollision_Map(
 					ObjectType.Bullet, ObjectForce.Enemy,
 					true, 
@@ -218,7 +218,7 @@ namespace Telvefen
 				CheckCollision_Map(
 					ObjectType.Item, ObjectForce.Invalid,
 					true, 
-					(uint)CMap.ChkType.WALL | (uint)CMap.ChkType.FLOOR);
+					(uint)MapCheckBit.Both | (uint)MapCheckBit.Ground);
 			}
 
 			// 更新処理
@@ -348,7 +348,7 @@ namespace Telvefen
 		/// </summary>
 		public void Reset()
 		{
-			for (int i = 0; i < (int)ObjectType.Create_Count; i++ )
+			for (int i = 0; i < (int)ObjectType.Num; i++ )
 			{
 				if (i != (int)ObjectType.Player)
 				{
@@ -388,7 +388,7 @@ namespace Telvefen
 			m_ObjListData[(int)type].m_StockMax = num;
 		}
 
-		public CObject AddObject(ObjectType type, ObjectId obj_id, int pri, float delay)
+		public CObject AddObject(ObjectType type, ObjectId obj_id, int pri, float delay = 0.0f)
 		{
 			return AddObject(type, obj_id, -1, pri, delay);
 		}
@@ -1439,11 +1439,11 @@ namespace Telvefen
 				{
 					if (obj.GetObjectData().m_bEnableGroundCollision)
 					{
-						chkBit = (uint)(CMap.ChkType.WALL | CMap.ChkType.FLOOR);
+						chkBit = (uint)(MapCheckBit.Both | MapCheckBit.Ground);
 					}
 					else
 					{
-						chkBit = (uint)CMap.ChkType.WALL;
+						chkBit = (uint)MapCheckBit.Both;
 					}
 				}
 

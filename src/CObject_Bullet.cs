@@ -109,7 +109,7 @@ namespace Telvefen {
 		 * コンストラクタ
 		 */
 		public CObject_Bullet()
-				: base(CObject.ObjectType.Bullet) {
+				: base(ObjectType.Bullet) {
 			// Slots are allocated once here and reused, so recording a hit never allocates. The
 			// capacity is fixed at ATTACKED_OBJECT_LIST_NUM.
 			m_AttackedObjectData = new CAttackedObjectData[ATTACKED_OBJECT_LIST_NUM];
@@ -288,9 +288,9 @@ namespace Telvefen {
 
 					CObject_Effect eff;
 					for(int i=0; i<eneNum; i++) {
-						// Crystal effect IDs are reached by adding to DiamondsDust_Crystal_1, so
+						// Crystal effect IDs are reached by adding to DiamondDust_Dust_1, so
 						// those effect IDs must also be consecutive. Up to 5 are used, for C3.
-						eff = CObjectMan.GetInstance().AddEffect(EffectId.DiamondsDust_Crystal_1 + i, 1000, 0.0f);
+						eff = CObjectMan.GetInstance().AddEffect(EffectId.DiamondDust_Dust_1 + i, 1000, 0.0f);
 						if(eff != null) {
 							eff.SetPos(m_Pos);
 							eff.SetScale(m_ObjData.m_BaseScale, m_ObjData.m_BaseScale);
@@ -438,11 +438,11 @@ namespace Telvefen {
 
 			case ObjectId.BULLET_SLIME_GAS_POISON:
 				{
-					// j starts at -1 and advances only when an effect was created, so the layers
-					// stack at y-1, y, y+1 with no gaps, even if one fails.
+					// j starts at -1 and advances only when an effect was created, so the two layers
+					// stack at y-1 and y with no gaps, even if one fails.
 					int j = -1;
 					CObject_Effect t;
-					for (int i = (int)EffectId.DamegePoison_Main; i <= (int)EffectId.DamegePoison_Poison; i++) {
+					for (int i = (int)EffectId.GasPoison_Lite_U; i <= (int)EffectId.GasPoison_Lite_D; i++) {
 						t = CObjectMan.GetInstance().AddEffect((EffectId)i, 1000, 0.0f);
 						if (t != null) {
 							t.SetPos(m_Pos.x, m_Pos.y + j, m_Pos.z);
@@ -537,7 +537,7 @@ namespace Telvefen {
 				{
 					int j = -1;
 					CObject_Effect t;
-					for (int i = (int)EffectId.DamegeFire_Fire; i <= (int)EffectId.DamegeFire_Smoke; i++) {
+					for (int i = (int)EffectId.HellFireWallSmoke_U; i <= (int)EffectId.HellFireWallSmoke_D; i++) {
 						t = CObjectMan.GetInstance().AddEffect((EffectId)i, 1000, 0.0f);
 						if (t != null) {
 							t.SetPos(m_Pos.x, m_Pos.y + j, m_Pos.z);
@@ -551,7 +551,7 @@ namespace Telvefen {
 				{
 					int j = -1;
 					CObject_Effect t;
-					for (int i = (int)EffectId.DamegePoison_Main; i <= (int)EffectId.DamegePoison_Poison; i++) {
+					for (int i = (int)EffectId.GasPoison_Lite_U; i <= (int)EffectId.GasPoison_Lite_D; i++) {
 						t = CObjectMan.GetInstance().AddEffect((EffectId)i, 1000, 0.0f);
 						if (t != null) {
 							t.SetPos(m_Pos.x, m_Pos.y + j, m_Pos.z);
@@ -762,7 +762,7 @@ namespace Telvefen {
 				// 自動誘導の探索開始
 				if(m_bHoming == true) {
 					if(m_Target == null) {
-						CObject srchObj = om.GetNearObject(CObject.ObjectType.Enemy, CObject.ObjectType.Generator, this, m_SearchAngle, m_SearchDistance, 2);
+						CObject srchObj = om.GetNearObject(ObjectType.Enemy, ObjectType.Generator, this, m_SearchAngle, m_SearchDistance, 2);
 						if(srchObj != null) {
 							SetTarget(srchObj);
 						}
@@ -908,7 +908,7 @@ namespace Telvefen {
 					Vector3 posOther = Telvefen.Lib.Work.Vector3.work1;
 					float len;
 
-					CObjectArray objArry = CObjectMan.GetInstance().GetNearObjectsAllay(CObject.ObjectType.Enemy, this, size, 3);
+					CObjectArray objArry = CObjectMan.GetInstance().GetNearObjectsAllay(ObjectType.Enemy, this, size, 3);
 
 					for(int i=0; i<objArry.GetNum(); i++) {
 						CObject obj = objArry.GetObject(i);
@@ -1078,7 +1078,7 @@ namespace Telvefen {
 					Vector3 posOther = Telvefen.Lib.Work.Vector3.work1;
 					float len;
 
-					CObjectArray objArry = CObjectMan.GetInstance().GetNearObjectsAllay(CObject.ObjectType.Player, this, size, 3);
+					CObjectArray objArry = CObjectMan.GetInstance().GetNearObjectsAllay(ObjectType.Player, this, size, 3);
 
 					for(int i=0; i<objArry.GetNum(); i++) {
 						CObject obj = objArry.GetObject(i);
@@ -1385,7 +1385,7 @@ namespace Telvefen {
 					if (tmActionPreInt != tmActionInt) {
 						int j = -1;
 						CObject_Effect t;
-						for (int i = (int)EffectId.DamegeFire_Fire; i <= (int)EffectId.DamegeFire_Smoke; i++) {
+						for (int i = (int)EffectId.HellFireWallSmoke_U; i <= (int)EffectId.HellFireWallSmoke_D; i++) {
 							t = CObjectMan.GetInstance().AddEffect((EffectId)i, 1000, 0.0f);
 							if (t != null) {
 								t.SetPos(m_Pos.x, m_Pos.y + j, m_Pos.z);
@@ -1451,7 +1451,7 @@ namespace Telvefen {
 				{
 					// The burst bomb seeks any enemy or generator within 250 units in every
 					// direction.
-					CObject nearObj = CObjectMan.GetInstance().GetNearObject(CObject.ObjectType.Enemy, CObject.ObjectType.Generator, this, 360.0f, 250.0f, 3);
+					CObject nearObj = CObjectMan.GetInstance().GetNearObject(ObjectType.Enemy, ObjectType.Generator, this, 360.0f, 250.0f, 3);
 					if (nearObj != null) {
 						Vector2 vec = Telvefen.Lib.Work.Vector2.work1;
 						Vector3 posOther = Telvefen.Lib.Work.Vector3.work1;
@@ -1624,7 +1624,7 @@ namespace Telvefen {
 				// does not pop.
 				if (m_SprTrl != null) {
 					m_Fade.SetValue1(1.0f);
-					m_Fade.StartFade_Time1(SPR_PLY_FADE_TIME);
+					m_Fade.StartFade_Time1(SPR_PLY_FADE_TIME, 0.0f);
 					m_bEndRequest = true;
 				}else {
 					End(EndType.GiveDamage, obj);
@@ -1935,7 +1935,7 @@ namespace Telvefen {
 							bullet = CreateBullet_Simple(objNo, m_Pos.x, m_Pos.y, m_Pos.z, GetObjectSubType());
 							if(bullet != null) {
 								bullet.SetObjectForce(GetObjectForce());
-								if(GetObjectForce() == CObject.ObjectForce.Player) {
+								if(GetObjectForce() == ObjectForce.Player) {
 									// Player-owned children inherit the parent's attack plus this
 									// bullet's sub attack, so the pull deals damage scaled to the
 									// spell.
@@ -2433,7 +2433,7 @@ namespace Telvefen {
 		 * @param rnd_rate 最終ダメージに対するランダムで与えるレート
 		 * @param bConv 数値換算するか
 		 */
-		public void SetAttackValue(float atk, float atk_rate, float rnd_rate, bool bConv) {
+		public void SetAttackValue(float atk, float atk_rate, float rnd_rate, bool bConv = false) {
 			// ステータス上乗せ
 			if(bConv == true) {
 				// With conversion, half the given attack and half the data's main attack are
@@ -2551,16 +2551,16 @@ namespace Telvefen {
 				case ObjectId.BULLET_GOLEM_ROCK_S:
 					// Small rocks pick one of the inclusive range of look-alike animations at
 					// random.
-					baseId = (AnimDataId)Utility.RAND_MM((int)AnimDataId.BULLET_GOLEM_ROCK_S_1, (int)AnimDataId.BULLET_GOLEM_ROCK_S_4);
+					baseId = (AnimDataId)Utility.RAND_MM((int)AnimDataId.BULLET_GOLEM_ROCK_S_A, (int)AnimDataId.BULLET_GOLEM_ROCK_S_D);
 					break;
 				case ObjectId.BULLET_GOLEM_ROCK_SP_A_L:
 					baseId = AnimDataId.BULLET_GOLEM_ROCK_FIRE_L;
 					break;
 				case ObjectId.BULLET_GOLEM_ROCK_SP_A_S:
-					baseId = (AnimDataId)Utility.RAND_MM((int)AnimDataId.BULLET_GOLEM_ROCK_FIRE_S_1, (int)AnimDataId.BULLET_GOLEM_ROCK_FIRE_S_4);
+					baseId = (AnimDataId)Utility.RAND_MM((int)AnimDataId.BULLET_GOLEM_ROCK_FIRE_S_A, (int)AnimDataId.BULLET_GOLEM_ROCK_FIRE_S_D);
 					break;
 				case ObjectId.BULLET_GOLEM_ROCK_SP_B_S:
-					baseId = (AnimDataId)Utility.RAND_MM((int)AnimDataId.BULLET_GOLEM_ROCK_S_1, (int)AnimDataId.BULLET_GOLEM_ROCK_S_4);
+					baseId = (AnimDataId)Utility.RAND_MM((int)AnimDataId.BULLET_GOLEM_ROCK_S_A, (int)AnimDataId.BULLET_GOLEM_ROCK_S_D);
 					break;
 				
 				// デーモン

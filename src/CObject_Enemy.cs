@@ -5805,8 +5805,8 @@ namespace Telvefen
 				float radAdjust		= Utility.DegToRad( pbd.m_Rotate + m_PowerBallRotate );
 
 				float dstance = pbd.m_Itpl.GetValue();
-				pbd.m_PosOffset.x = (float)Math.Cos( radAdjust ) * pbd.m_Distance.x * dstance;
-				pbd.m_PosOffset.y = (float)Math.Sin( radAdjust ) * pbd.m_Distance.y * dstance;
+				pbd.m_PosOffset.x = (float)System.Math.Cos( radAdjust ) * pbd.m_Distance.x * dstance;
+				pbd.m_PosOffset.y = (float)System.Math.Sin( radAdjust ) * pbd.m_Distance.y * dstance;
 				pbd.m_PosOffset.z = m_ObjData.m_BaseHeight + 80;
 				pbd.m_Scale = GetScaleFromCrystalNum( (ElementType)i, 3f );
 

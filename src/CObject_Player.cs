@@ -278,7 +278,7 @@ namespace Telvefen{
 
 			// The force must be set before any collision or targeting query runs, so the player
 			// counts as an ally.
-			SetObjectForce( CObject.ObjectForce.Player );	// 自分自身を見方として認識させるために必要
+			SetObjectForce( ObjectForce.Player );	// 自分自身を見方として認識させるために必要
 			SetObjectSubType( ObjectSubType.Player );
 
 			// アクション関連の初期化
@@ -300,8 +300,8 @@ namespace Telvefen{
 
 			for( int i=0; i<m_Anim_LockIcon.Length; i++ ){
 				m_Anim_LockIcon[i].OnInit( SpriteListId.Invalid );
-				// Relies on LOCK_ICON_1 to LOCK_ICON_4 being consecutive enum values.
-				m_Anim_LockIcon[i].ChangeAnim( (AnimDataId)((int)AnimDataId.LOCK_ICON_1 + i));
+				// Relies on LockIcon_U to LockIcon_R being consecutive enum values.
+				m_Anim_LockIcon[i].ChangeAnim( (AnimDataId)((int)AnimDataId.LockIcon_U + i));
 				m_Anim_LockIcon[i].SetLoopFlag( true );
 			}
 			m_LockIconPos.x = 0.0f;
@@ -509,9 +509,8 @@ namespace Telvefen{
 				{
 					// [MP]
 					int all_process_num = 0;
-					// Starts at Play_1P_Main, so action types before it do not block MP
-					// regeneration.
-					for( int i=(int)ActionType.Play_1P_Main; i<(int)ActionType.Num; i++ ){
+					// Every action type, from the first (Square), counts here.
+					for( int i=(int)ActionType.Square; i<(int)ActionType.Num; i++ ){
 						CPlayerActionData a_data = CPlayData.GetInstance().GetPlayerActionData( (ActionType)i );
 						if( a_data != null ){
 							if( a_data.IsUsableAction() == false ){
@@ -1070,7 +1069,7 @@ namespace Telvefen{
 			m_ActionType = ActionType.Invalid;
 			m_ActionTimer = 0.0f;
 			// Clears the gauges so no cooldown carries over.
-			for (int i=(int)ActionType.Play_1P_Main; i<(int)ActionType.Num; i++) {
+			for (int i=(int)ActionType.Square; i<(int)ActionType.Num; i++) {
 				var atDat = CPlayData.GetInstance().GetPlayerActionData((ActionType)i);
 				if (atDat != null) {
 					atDat.ClearActionTimer();
@@ -1316,7 +1315,7 @@ namespace Telvefen{
 				if( m_Target == null ){
 					if( pd.IsEnableAutoLockOn() ){
 						// The search looks for enemies and generators within 50 degrees and 350
-						// units, and skips objects with the Attr_Shield subtype.
+						// units that no wall (Attr_Shield) hides.
 						CObject obj = CObjectMan.GetInstance().GetNearObject( ObjectType.Enemy, ObjectType.Generator, this, AUTO_LOCK_SEARCH_ANGLE_FIRST, AUTO_LOCK_SEARCH_DISTANCE, (uint)ObjectSubType.Attr_Shield );
 						if( obj != null ){
 							SetTarget( obj );
@@ -1827,7 +1826,7 @@ namespace Telvefen{
 				
 				// This mode change does not reset the state, because ChangeMode skips the Idle
 				// reset while warping.
-				ChangeMode( CObject.Mode.Event );
+				ChangeMode( CObject_Character.Mode.Event );
 
 				// 待ち時間
 				m_StateTimer = 0.2f;
@@ -2141,8 +2140,8 @@ namespace Telvefen{
 					// エフェクト（溜めのレベルアップ）
 					ChargeLevel c_lvNew2 = (ChargeLevel)((int)((m_ChargeTimer-0.01f)/0.6f));
 					if( bFirst == false && c_lvNow != c_lvNew2 ){
-						// Uses the level being left, so crossing into level 1 plays Charge_L1 + 0.
-						int c_num = (int)EffectId.Charge_L1 + (int)c_lvNow;
+						// Uses the level being left, so crossing into level 1 plays Charge_Lv1 + 0.
+						int c_num = (int)EffectId.Charge_Lv1 + (int)c_lvNow;
 						
 						var effect_obj = CObjectMan.GetInstance().AddEffect( (EffectId)c_num, 1000 );
 						if( effect_obj != null ){
@@ -2417,10 +2416,10 @@ namespace Telvefen{
 						case SkillId.BurstBomb_Lv2:
 						case SkillId.BurstBomb_Lv3:
 							{
-								ost = (ObjectSubType)((int)ObjectSubType.BurstBomb_A + (int)act_grade);
+								ost = (ObjectSubType)((int)ObjectSubType.BurstBomb_G1 + (int)act_grade);
 								
 								CObjectMan om = CObjectMan.GetInstance();
-								CObjectArray a = om.GetObjectArrayFromObjectSubType( CObject.ObjectType.Bullet, ost );
+								CObjectArray a = om.GetObjectArrayFromObjectSubType( ObjectType.Bullet, ost );
 								
 								// 新しく作られるので、生成上限値まで破棄処理を行う
 								int num = a.GetNum() - db_sd.m_ParamI[0] + 1;
@@ -2456,7 +2455,7 @@ namespace Telvefen{
 							//-------------------------------------
 							{
 								CObjectMan om = CObjectMan.GetInstance();
-								int num = om.GetObjectNumFromObjectSubType( CObject.ObjectType.Bullet, ost );
+								int num = om.GetObjectNumFromObjectSubType( ObjectType.Bullet, ost );
 								// If a Freeze Mist exists, none is created, and the sound is
 								// skipped too.
 								if( num > 0 ){
@@ -2467,7 +2466,7 @@ namespace Telvefen{
 						case SkillId.GravityField_Lv1:
 						case SkillId.GravityField_Lv2:
 						case SkillId.GravityField_Lv3:
-							ost = (ObjectSubType)((int)ObjectSubType.GravityField_A + (int)act_grade);
+							ost = (ObjectSubType)((int)ObjectSubType.GravityField_G1 + (int)act_grade);
 							
 							{
 								CObjectMan om = CObjectMan.GetInstance();
@@ -2593,7 +2592,7 @@ namespace Telvefen{
 			Vector3		set_pos = Lib.Work.Vector3.work1;
 			
 			// 単発のデータを取得
-			bullet_oid = (ObjectId)( (int)ObjectId.Bullet_Get_IceWall_A + ((int)sd.m_ObjectId - (int)ObjectId.Bullet_IceWall_Lv1 ));
+			bullet_oid = (ObjectId)( (int)ObjectId.Bullet_Get_IceWall_A + ((int)sd.m_ObjectId - (int)ObjectId.BULLET_ICE_WALL_1 ));
 
 			//-------------------------------------
 			// 長さ、当たり半径から、作成数を算出。

@@ -5,8 +5,8 @@ using System;
 namespace Telvefen {
 public class CPauseMenu {
 	private class BtnAssign{
-		public const int Return = BtnId.Common_10;
-		public const int Abort  = BtnId.Common_11;
+		public const BtnId Return = BtnId.Common_10;
+		public const BtnId Abort  = BtnId.Common_11;
 	};
 	
 	private enum DispObjId{

@@ -1188,7 +1188,7 @@ public class CPlayData {
 	}
 
 	// アクションタイプから指定スキルを使用できるフラグを取得
-	public bool IsUsableSkillFromActionType(ActionType act_type, bool bCheckMp) {
+	public bool IsUsableSkillFromActionType(ActionType act_type, bool bCheckMp = true) {
 		ActionGrade actGrade = GetActionGradeFromActionType(act_type);
 		if (actGrade != ActionGrade.Invalid && IsUsableSkillFromActionGrade(actGrade, bCheckMp)) {
 			return true;
@@ -1425,7 +1425,7 @@ public class CPlayData {
 		if (item_data.m_ItemType == ItemType.EXPEND) {
 			// Consumable indexes are taken as offsets from Expend_HerbS. Values outside the array
 			// fall through and return 0.
-			int		index	= (int)item_id - (int)ItemId.Expend_HerbS;
+			int		index	= (int)item_id - (int)ItemId.Expend_Herb;
 			if (index >= 0 && index < m_ExpendItemHaveNum.Length) {
 				return m_ExpendItemHaveNum[index];
 			}

@@ -157,7 +157,7 @@ namespace Telvefen
          * @param   rate            (in) スキルのリロードタイムの発動率。
          * @param   bCalcSpStatus   (in) SP値ステータスの計算を加えるか。
          */
-        public void SetActionTimer(float rate, bool bCalcSpStatus)
+        public void SetActionTimer(float rate, bool bCalcSpStatus = true)
         {
             m_ActionTimer = GetActionReloadTime(rate, bCalcSpStatus);
         }

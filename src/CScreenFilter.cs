@@ -188,7 +188,7 @@ namespace Telvefen
 			StartFade_Time( type, delay, time, 0 );	
 		}
 
-		public void StartFadeOut_Time( Type type, float time )
+		public void StartFadeOut_Time( Type type, float time = 0.0f )
 		{
 			StartFade_Time( type, 0, time, 0 );	
 		}

@@ -491,7 +491,7 @@ namespace Telvefen
 
 				// リソース読み込み.
 				case ScriptCommand.Sprite_Load:
-					CTextureMan.GetInstance().CreateTextureFromFileName(ResCtg.Script, "Graphics/Script/" + scr.m_Text);
+					CTextureMan.GetInstance().CreateTextureFromFileName((int)ResourceCategory.Script, "Graphics/Script/" + scr.m_Text);
 
 					nextStep = true;
 					break;
@@ -512,8 +512,8 @@ namespace Telvefen
 
 				// リソースの破棄.
 				case ScriptCommand.Sprite_Unload:
-					CSpriteMan.GetInstance().DeleteSpriteListFromResCtg(ResCtg.Script);
-					CTextureMan.GetInstance().DeleteTextureFromResCtg(ResCtg.Script);
+					CSpriteMan.GetInstance().DeleteSpriteListFromResCtg((int)ResourceCategory.Script);
+					CTextureMan.GetInstance().DeleteTextureFromResCtg((int)ResourceCategory.Script);
 
 					nextStep = true;
 					break;
@@ -525,7 +525,7 @@ namespace Telvefen
 
 						// スクリプト用スプライトリストの作成.
 						CSpriteMan.GetInstance().CreateSpriteList(
-							ResCtg.Script, SpriteListId.Main_ScriptEngine,
+							(int)ResourceCategory.Script, SpriteListId.Main_ScriptEngine,
 							CCameraMan.Type.Main, CSpriteList.Type.Color,
 							CTextureMan.GetInstance().GetTexHandleFromFileName("Graphics/Script/" + scr.m_Text),
 							4);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Telvefen.Lib;
-using MT = Telvefen.Lib.MathUtility;
 
 namespace Telvefen
 {
@@ -242,7 +241,7 @@ namespace Telvefen
 
                 textAlert = string.Format(text, strEx);
             }
-            else if (resSD != CSaveData.Result.NoError)
+            else if (resSD != CSaveData.Result.Success)
             {
                 textAlert = string.Format(text, resSD.ToString());
             }
@@ -548,7 +547,7 @@ namespace Telvefen
                 // ResetResult, so each failure alerts only once.
                 if (result != CSaveData.Result.Invalid)
                 {
-                    if (result != CSaveData.Result.NoError)
+                    if (result != CSaveData.Result.Success)
                     {
                         StartSystemAlert(CDBParam.GetText(TextId.SaveError_), result);
                     }

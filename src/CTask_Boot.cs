@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Telvefen.Lib;
-using MT = Telvefen.Lib.MathUtility;
 
 namespace Telvefen
 {
@@ -104,7 +103,7 @@ namespace Telvefen
                         CConfigData.GetInstance().Reset();
                         resultSave = sd.LoadConfig();
 
-                        if (resultSave == CSaveData.Result.NoError)
+                        if (resultSave == CSaveData.Result.Success)
                         {
                         }
                         else if (resultSave == CSaveData.Result.FileNotFound)
@@ -113,7 +112,7 @@ namespace Telvefen
                             // keeps the defaults and warns that the config was reset.
                             resultSave = sd.SaveConfig();
 
-                            if (resultSave!=CSaveData.Result.NoError)
+                            if (resultSave!=CSaveData.Result.Success)
                             {
                                 sm.StartSystemAlert(CDBParam.GetText(TextId.SaveError_WantFreeCapacity), resultSave);
                             }
@@ -135,7 +134,7 @@ namespace Telvefen
 
                         resultSave = sd.LoadFileCommon();
 
-                        if (resultSave==CSaveData.Result.NoError)
+                        if (resultSave==CSaveData.Result.Success)
                         {
                             m_SaveDataIndex = gd.GetSaveDataIndex();
                         }
@@ -143,7 +142,7 @@ namespace Telvefen
                         {
                             resultSave = sd.SaveFileCommon();
 
-                            if (resultSave != CSaveData.Result.NoError)
+                            if (resultSave != CSaveData.Result.Success)
                             {
                                 sm.StartSystemAlert(CDBParam.GetText(TextId.SaveError_WantFreeCapacity), resultSave);
                             }
@@ -165,7 +164,7 @@ namespace Telvefen
 
                         resultSave = sd.LoadFile();
 
-                        if (resultSave == CSaveData.Result.NoError)
+                        if (resultSave == CSaveData.Result.Success)
                         {
                             gd.SetSaveDataInfoFromPlayData();
                         }
@@ -178,7 +177,7 @@ namespace Telvefen
                             sd.SaveFile(true);
                             resultSave = sd.GetResult();
 
-                            if (resultSave != CSaveData.Result.NoError)
+                            if (resultSave != CSaveData.Result.Success)
                             {
                                 sm.StartSystemAlert(CDBParam.GetText(TextId.SaveError_WantFreeCapacity), resultSave);
                             }

@@ -1302,7 +1302,7 @@ namespace Telvefen {
                         CMessageWindow.CursorId cursorId = mw.GetCursorId();
                         // The app only quits when both the result and the cursor say Yes. Anything
                         // else returns to the menu.
-                        if (result == CMessageWindow.Result.Yes &&
+                        if (result == CMessageWindow.Result.Decide &&
                             cursorId == CMessageWindow.CursorId.Yes) {
                             m_Phase = 400;
                         }

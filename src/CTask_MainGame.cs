@@ -734,10 +734,10 @@ namespace Telvefen {
 					m_Map.SetupTexData(MapLayerGroupType.High1, m_MapTex2D[2] != null ? m_MapTexData[2] : null);
 					m_Map.SetupTexData(MapLayerGroupType.High2, m_MapTex2D[3] != null ? m_MapTexData[3] : null);
 					// layer group
-					m_Map.SetupLayerGroup(m_MapTex2D[0] != null ? SpriteListId.Map_Low_1 : SpriteListId.Invalid,
-										  m_MapTex2D[1] != null ? SpriteListId.Map_Low_2 : SpriteListId.Invalid,
-										  m_MapTex2D[2] != null ? SpriteListId.Map_High_1 : SpriteListId.Invalid,
-										  m_MapTex2D[3] != null ? SpriteListId.Map_High_2 : SpriteListId.Invalid);
+					m_Map.SetupLayerGroup(m_MapTex2D[0] != null ? SpriteListId.Sub_Map_Low_1 : SpriteListId.Invalid,
+										  m_MapTex2D[1] != null ? SpriteListId.Sub_Map_Low_2 : SpriteListId.Invalid,
+										  m_MapTex2D[2] != null ? SpriteListId.Sub_Map_High_1 : SpriteListId.Invalid,
+										  m_MapTex2D[3] != null ? SpriteListId.Sub_Map_High_2 : SpriteListId.Invalid);
 
 					// setup object
 					m_Map.CreateObject_Generator();
@@ -914,7 +914,7 @@ namespace Telvefen {
 					CObject_Player player = CObjectMan.GetInstance().GetPlayer();
 					// Waits until the player finishes its start event and is back in Normal mode
 					// before checking for a script event.
-					if(player.GetMode() == CObject_Character.Mode.Normal) {
+					if(player.GetMode() == CObject_Character.Mode.Game) {
 						if(EventBootCheck.OnMainGameTask_StartEvent()) {
 							m_Phase = 300;
 						} else {
@@ -989,7 +989,7 @@ namespace Telvefen {
 						CPlayData pd = CPlayData.GetInstance();
 						CObjectMan om = CObjectMan.GetInstance();
 						CObject_Player player = om.GetPlayer();
-						if(player.GetMode() == CObject_Character.Mode.Normal) {
+						if(player.GetMode() == CObject_Character.Mode.Game) {
 							// event collision
 							if(pd.GetMapId() != MapId.S3A7P4) {
 								CMap.EventPointData epd = CMap.GetInstance().CheckEventCollision(player.GetCollision_Chara());
@@ -1111,7 +1111,7 @@ namespace Telvefen {
 				break;
 			case 100: {
 					CObject_Player player = CObjectMan.GetInstance().GetPlayer();
-					if(player.GetMode() == CObject_Character.Mode.Normal) {
+					if(player.GetMode() == CObject_Character.Mode.Game) {
 						CScreenFilter.GetInstance().StartFadeIn_Time(CScreenFilter.Type.Low, 0.2f);
 						// With no next map, music fades out and the state waits for it to stop
 						// before going on.
@@ -1186,10 +1186,10 @@ namespace Telvefen {
 						float sizeH = 116f;
 						float waitAutoClose = 0.5f;
 						float timeAutoClose = 5f;
-						// Picks one of the lines starting at EmilSerihu0, relying on those text
+						// Picks one of the lines starting at StageClearWord_1, relying on those text
 						// ids being consecutive.
 						int serihu = Telvefen.Lib.Utility.RAND_BS(0, 2);
-						string serihuText = CDBParam.GetText((TextId)((int)TextId.EmilSerihu0 + serihu));
+						string serihuText = CDBParam.GetText((TextId)((int)TextId.StageClearWord_1 + serihu));
 						mw.SetText(serihuText);
 						mw.SetPos(posX, posY);
 						mw.SetSize(sizeW, sizeH);
@@ -1258,7 +1258,7 @@ namespace Telvefen {
 				break;
 			case 100: {
 					CObject_Player player = CObjectMan.GetInstance().GetPlayer();
-					if(player.GetMode() == CObject_Character.Mode.Normal) {
+					if(player.GetMode() == CObject_Character.Mode.Game) {
 						CScreenFilter.GetInstance().StartFadeIn_Time(CScreenFilter.Type.Low, 0.2f);
 						CSoundMan.GetInstance().StopAll(0.2f);
 						m_Phase = 200;

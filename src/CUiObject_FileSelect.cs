@@ -80,7 +80,7 @@ namespace Telvefen
 			// 2:Font_NewGame
 			m_DispObj[(int)DispObjId.Font_NewGame].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					true,
 					posX + PANEL_W / 2 - 44,
 					posY + PANEL_H / 2 - 11,
@@ -89,7 +89,7 @@ namespace Telvefen
 			// 3:Font_Name
 			m_DispObj[(int)DispObjId.Font_Name].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					true,
 					txt_x, txt_y,
 					false, false, false
@@ -100,7 +100,7 @@ namespace Telvefen
 			// 5:Font_PlayTime_Text
 			m_DispObj[(int)DispObjId.Font_PlayTime_Text].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					true,
 					txt2_x, txt_y,
 					false, false, false
@@ -108,7 +108,7 @@ namespace Telvefen
 			// 6:Font_PlayTime_Value
 			m_DispObj[(int)DispObjId.Font_PlayTime_Value].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					512 - 52, txt_y,
 					false, false, false
@@ -117,7 +117,7 @@ namespace Telvefen
 			// 7:Font_Money_Text
 			m_DispObj[(int)DispObjId.Font_Money_Text].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					true,
 					txt2_x, txt_y,
 					false, false, false
@@ -125,7 +125,7 @@ namespace Telvefen
 			// 8:Font_Money_Value
 			m_DispObj[(int)DispObjId.Font_Money_Value].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					512 - 96, txt_y,
 					false, false, false
@@ -134,7 +134,7 @@ namespace Telvefen
 			// 9:Font_WeaponNum_Text
 			m_DispObj[(int)DispObjId.Font_WeaponNum_Text].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					true,
 					txt2_x, txt_y,
 					false, false, false
@@ -142,7 +142,7 @@ namespace Telvefen
 			// 10:Font_WeaponNum_Value
 			m_DispObj[(int)DispObjId.Font_WeaponNum_Value].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					512 - 30, txt_y,
 					false, false, false
@@ -151,7 +151,7 @@ namespace Telvefen
 			// 11:Font_StoneNum_Text
 			m_DispObj[(int)DispObjId.Font_StoneNum_Text].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					true,
 					txt2_x, txt_y,
 					false, false, false
@@ -159,7 +159,7 @@ namespace Telvefen
 			// 12:Font_StoneNum_Value
 			m_DispObj[(int)DispObjId.Font_StoneNum_Value].OnInit_Font(
 					SpriteListId.System_Font24_High_1,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					512 - 30, txt_y,
 					false, false, false

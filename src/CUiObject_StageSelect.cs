@@ -144,7 +144,7 @@ namespace Telvefen
 			// 3:Font_Name
 			m_DispObj[(int)DispObjId.Font_Name].OnInit_Font(
 					SpriteListId.Main_Font24_2,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					0, 0,
 					false, false, false
@@ -152,7 +152,7 @@ namespace Telvefen
 			// 4:Font_RecordTime_Normal
 			m_DispObj[(int)DispObjId.Font_RecordTime_Normal].OnInit_Font(
 					SpriteListId.Main_Font24_2,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					0, 0,
 					false, false, false
@@ -160,7 +160,7 @@ namespace Telvefen
 			// 5:Font_RecordTime_Hard
 			m_DispObj[(int)DispObjId.Font_RecordTime_Hard].OnInit_Font(
 					SpriteListId.Main_Font24_2,
-					CDispObject.FontType.S22,
+					FontType.S22,
 					false,
 					0, 0,
 					false, false, false

@@ -120,6 +120,26 @@ namespace Telvefen
 		Num
 	}
 
+	/// <summary>
+	/// Resource categories that textures and sprite lists are created and deleted by; elsewhere
+	/// the code passes the numbers themselves (0 resident, 1 the map, 3 a how-to-play page).
+	/// </summary>
+	public enum ResourceCategory
+	{
+		Sequence = 2,
+		Script = 3,
+	}
+
+	public enum DropItemLevel_Stone
+	{
+		D1_0 = 0,
+		D1_1 = 1,
+		D2_0 = 2,
+		D2_1 = 3,
+
+		Num
+	}
+
 	public enum ElementType
 	{
 		Invalid = -1,
@@ -128,6 +148,7 @@ namespace Telvefen
 		Fire = 1,
 		Ice = 2,
 		Thunder = 3,
+		Poison = 4,
 
 		Num
 	}
@@ -520,6 +541,12 @@ namespace Telvefen
 		ThunderBlade = 2009,
 		MapEffect = 3000,
 		EventEffect = 3001,
+
+		/// <summary>
+		/// Not a subtype: the map check mask that target searches pass, so that only walls, which
+		/// shield from shots, hide a target.
+		/// </summary>
+		Attr_Shield = (int)MapCheckBit.Both,
 
 		Num
 	}

@@ -577,9 +577,9 @@ namespace Telvefen
 
 			// ドロップレアの合計値を求める
 			int weight = 0;
-			// Levels from None up to P5 are weighted. The array length comes from P6, so P6 itself
-			// is never rolled.
-			int t = (int)ItemLevel.P6;
+			// Levels from None up to P5 are weighted. The array length comes from Num, so Num
+			// itself is never rolled.
+			int t = (int)ItemLevel.Num;
 			int[]   w_tbl = new int[t];
 			float[] r_tbl = new float[t];
 
@@ -671,7 +671,7 @@ namespace Telvefen
 				break;
 			}
 			for( int i = 0; i < w_tbl.Length; ++i) {
-				w_tbl[i] = (int)(dd.m_DropItemLevel_Globe[i]*10f * r_tbl[i]);
+				w_tbl[i] = (int)(dd.m_DropItemLevel_Stone[i]*10f * r_tbl[i]);
 				weight += w_tbl[i];
 			}
 			// 抽選する

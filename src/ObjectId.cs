@@ -364,7 +364,13 @@ public enum ObjectId
     MAPOBJ_LAVA_01 = 310,
     EFFECT_COMMON = 311,
     /// <summary>
+    /// One piece of an ice wall, for each level of BULLET_ICE_WALL_1 to 3 in order.
+    /// </summary>
+    Bullet_Get_IceWall_A = 312,
+    Bullet_Get_IceWall_B = 313,
+    Bullet_Get_IceWall_C = 314,
+    /// <summary>
     /// Num equals the highest real value plus one, so it must be raised whenever an entry is added.
     /// </summary>
-    Num = 312,
+    Num = 315,
 }

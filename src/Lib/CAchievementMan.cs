@@ -2,7 +2,7 @@ using System;
 using Telvefen;
 using Telvefen.Lib;
 using UnityEngine;
-using Math = CsMath;
+using Math = Telvefen.Lib.Math;
 
 namespace Telvefen.Lib {
 

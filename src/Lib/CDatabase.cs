@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using UnityEngine;
-using Math = CsMath;
+using Math = Telvefen.Lib.Math;
 
 namespace Telvefen.Lib {
 

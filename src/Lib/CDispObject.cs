@@ -120,7 +120,7 @@ namespace Telvefen.Lib
 		/// <summary>
 		/// This overload leaves the panel alpha as CreatePanel set it.
 		/// </summary>
-		public void OnInit_Panel( SpriteListId slId, PanelType panelType, float offset_x, float offset_y, float size_w, float size_h )
+		public void OnInit_Panel( SpriteListId slId, PanelType panelType, float offset_x, float offset_y, float size_w = 0.0f, float size_h = 0.0f )
 		{
 			m_Type = Type.Panel;
 

@@ -115,7 +115,7 @@ namespace Telvefen.Lib
       m_Value[2] = val2;
       m_Value[3] = val3;
     }
-    public float GetValue(int idx){return m_Value[idx];}
+    public float GetValue(int idx = 0){return m_Value[idx];}
     /// <summary>
     /// The 1 to 3 channel forms call the 4 channel form and then lower m_UseNum, so unused channels
     /// keep their value during the fade.

@@ -975,6 +975,11 @@ public class CFontObject
         return GetStringSizeW( scale, m_Str );
     }
 
+    public float GetStringSizeW()
+    {
+        return GetStringSizeW( m_Scale.x );
+    }
+
     public float GetStringSizeH( float scale, float nlAddY, string str )
     {
         return m_Font.GetStringSizeH( scale, nlAddY, str );

@@ -1,5 +1,5 @@
 using System;
-using Math = CsMath;
+using Math = Telvefen.Lib.Math;
 using UnityEngine;
 
 namespace Telvefen.Lib {
@@ -173,7 +173,7 @@ namespace Telvefen.Lib {
 		}
 
 		// ＳＥの再生
-		public void PlaySe( SeId se_id, float volume ) {
+		public void PlaySe( SeId se_id, float volume = 1.0f ) {
 			PlaySe( se_id, Math.Vector3.Zero, volume, 0 );
 		}
 
@@ -211,7 +211,7 @@ namespace Telvefen.Lib {
 		}
 
 		// ＳＥの全停止
-		public void StopSeAll(float fade_time) {
+		public void StopSeAll(float fade_time = 0.0f) {
 			// The fade time is ignored here, and playing SEs are cut at once.
 			for( int i = 0; i < m_SndPly.Length; i++ ) {
 				if( m_SndPly[ i ].IsUsed() && m_SndPly[ i ].GetSoundType() == SoundType.Se ) {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Math = CsMath;
+using Math = Telvefen.Lib.Math;
 
 namespace Telvefen.Lib {
 

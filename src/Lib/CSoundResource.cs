@@ -1,5 +1,5 @@
 using System;
-using Math = CsMath;
+using Math = Telvefen.Lib.Math;
 using UnityEngine;
 
 namespace Telvefen.Lib {

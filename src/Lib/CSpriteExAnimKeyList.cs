@@ -130,7 +130,7 @@ public class CSpriteExAnimKeyList
 					else if( m_bLoopWait )
 					{
 						// 現在ルートがループ要素でのみ実行
-						if( m_PlayCategory == SpriteAnimCategory.Start || 
+						if( m_PlayCategory == SpriteAnimCategory.Begin || 
 							m_PlayCategory == SpriteAnimCategory.Loop )
 						{
 							// もし次のキーが終了だったら、自分をもういちどループする
@@ -162,7 +162,7 @@ public class CSpriteExAnimKeyList
 					else if( m_bLoopWait )
 					{
 						// 現在ルートがループ要素でのみ実行
-						if( m_PlayCategory == SpriteAnimCategory.Start || 
+						if( m_PlayCategory == SpriteAnimCategory.Begin || 
 							m_PlayCategory == SpriteAnimCategory.Loop )
 						{
 							// もし次のキーが終了だったら、再生を終了
@@ -269,7 +269,7 @@ public class CSpriteExAnimKeyList
 			m_KeyDataIndex = 0 ;
 		}
 		// 開始タイミングの指定
-		if( (ctg == SpriteAnimCategory.Start) )
+		if( (ctg == SpriteAnimCategory.Begin) )
 		{
 			// Only the Start category reloads the delay timer; for other categories, any delay
 			// still counting down carries over.

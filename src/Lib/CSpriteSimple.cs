@@ -152,7 +152,7 @@ namespace Telvefen.Lib
 					vec.y = s_Array_Pos.vec[i].y;
 
 					// 回転させ
-					Telvefen.Math.Vector2.Rotate(ref vec, rad);
+					Telvefen.Lib.Math.Vector2.Rotate(ref vec, rad);
 
 					// 座標に戻す
 					s_Array_Pos.vec[i].x = vec.x;

@@ -159,19 +159,19 @@ namespace Telvefen.Lib
 				}
 
 				//----.
-					m_BtnData = new CButtonData[(int)BtnId.MAX];
+					m_BtnData = new CButtonData[(int)BtnId.Num];
 					for (int i = 0; i < m_BtnData.Length; ++i) {
 						m_BtnData[i] = new CButtonData();
 					}
 
 				//----.
-					m_InputCode_Pad = new uint[(int)BtnEditId.MAX];
+					m_InputCode_Pad = new uint[(int)BtnEditId.Num];
 					for (int i = 0; i < m_InputCode_Pad.Length; ++i) {
 						m_InputCode_Pad[i] = (0);
 					}
 
 				//----.
-					m_InputCode_KeyBoard = new uint[(int)BtnEditId.MAX];
+					m_InputCode_KeyBoard = new uint[(int)BtnEditId.Num];
 					for (int i = 0; i < m_InputCode_KeyBoard.Length; ++i) {
 						m_InputCode_KeyBoard[i] = (0);
 					}
@@ -578,7 +578,7 @@ namespace Telvefen.Lib
 				if (bOnly) {
 					// With bOnly, the result is true only when no other button is releasing in the
 					// same frame.
-					for (int i = 0; i < (int)BtnId.MAX; i++) {
+					for (int i = 0; i < (int)BtnId.Num; i++) {
 						if (i == (int)btnId) {
 							continue;
 						}
@@ -640,7 +640,7 @@ namespace Telvefen.Lib
 			public bool IsUsedTouchID(int touch_id)
 			{
 				bool ret = false;
-				for (int i = 0; i < (int)BtnId.MAX; i++) {
+				for (int i = 0; i < (int)BtnId.Num; i++) {
 					if (m_BtnData[i].m_InputType == InputType.Touch) {
 						// A touch ID is taken only while the button is busy; after release the ID
 						// may be reused for a new press.
@@ -718,7 +718,7 @@ namespace Telvefen.Lib
 				AxisCode axis = InputUtility.GetAxisCodeFromInputCode(code);
 				// An axis has no edge events, so press and release come from comparing the
 				// dead-zone test with the current on state.
-				if (axis != AxisCode.Invalid) {
+				if (axis != AxisCode.None) {
 					bool bInputAxis = IsInputAxis(axis);
 					if (bInputAxis) {
 						bOnTrigger = !IsOn(btn);
@@ -971,7 +971,7 @@ namespace Telvefen.Lib
 				}
 
 			//----------------------------------------.
-				CButtonData bd_tp = m_BtnData[(int)BtnId.TrackPad];
+				CButtonData bd_tp = m_BtnData[(int)BtnId.Trackpad];
 				if ((bd_tp.m_InputState & InputDef.INPUT_STATE_ON) != 0) {
 					// The trackpad keeps tracking a little beyond its box edges; the result is
 					// still clamped to 0..1.

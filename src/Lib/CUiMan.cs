@@ -68,7 +68,7 @@ namespace Telvefen.Lib
 		private bool m_bValidSlide = true; // スライド操作有効フラグ
 		
 		//--------------------------------
-		public CUiMan( CUiObjectBase parent, int obj_id ) : base( parent, obj_id )
+		public CUiMan( CUiObjectBase parent, int obj_id = -1 ) : base( parent, obj_id )
 		{}
 
 		/// <summary>

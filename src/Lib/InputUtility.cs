@@ -48,6 +48,36 @@ namespace Telvefen.Lib
 			return( 0 );
 		}
 
+		// The key pressed (GetKeyDownCode) or released (GetKeyUpCode) this frame, the lowest
+		// code first; None when there is none. With bJoystickOnly only joystick buttons count.
+		public static KeyCode GetKeyDownCode( bool bJoystickOnly )
+		{
+			foreach( KeyCode key in System.Enum.GetValues( typeof( KeyCode ) ) ) {
+				if( IsKeyCodeTarget( key, bJoystickOnly ) && Input.GetKeyDown( key ) ) {
+					return( key );
+				}
+			}
+			return( KeyCode.None );
+		}
+
+		public static KeyCode GetKeyUpCode( bool bJoystickOnly )
+		{
+			foreach( KeyCode key in System.Enum.GetValues( typeof( KeyCode ) ) ) {
+				if( IsKeyCodeTarget( key, bJoystickOnly ) && Input.GetKeyUp( key ) ) {
+					return( key );
+				}
+			}
+			return( KeyCode.None );
+		}
+
+		private static bool IsKeyCodeTarget( KeyCode key, bool bJoystickOnly )
+		{
+			if( key == KeyCode.None ) {
+				return( false );
+			}
+			return( !bJoystickOnly || ( key >= KeyCode.JoystickButton0 && key <= KeyCode.Joystick8Button19 ) );
+		}
+
 		public static uint GetInputCode( AxisCode axis )
 		{
 			// Example: an axis whose enum value is 3 is packed as 3<<16 = 0x30000, and its low 16
