@@ -649,6 +649,7 @@ public class CTask_Config : CTaskBase{
 
 							//カスタムにします
 							config.SetInputConfig(InputConfig.Custom);
+							m_bRequestSave = true;
 
 							//効果音を鳴らす
 							CSoundMan.GetInstance().PlaySe(SeId.Decide_1);

@@ -145,6 +145,19 @@ namespace Telvefen.Tests
 		}
 
 		[Fact]
+		public void ConfigSecondTab_BindingAloneIsSaved()
+		{
+			// Custom already in the config: the first row is bound without moving the cursor.
+			string dir = GameRun.NewDataDir();
+			File.WriteAllText(Path.Combine(dir, "Config.svt"), "[Input]\nInputConfig\tCustom\n");
+			GameRun run = GameRun.Start(700, dir, Script(OpenConfig, "420 key S", "450 key Return", "500 key JoystickButton9", "600 key Escape"));
+
+			Assert.DoesNotContain("exception", run.Output);
+			Assert.Equal("EventSelect", Sequence(run));
+			Assert.Contains("Decide\t339\n", Config(run));
+		}
+
+		[Fact]
 		public void Credit_ReturnsOnDecideAndOnCancel()
 		{
 			GameRun run = GameRun.Start(800, null, Script(OpenCredit,
