@@ -139,9 +139,9 @@ namespace Telvefen.Tests
 			Assert.Equal("EventSelect", Sequence(run));
 			string text = Config(run);
 			Assert.Contains("InputConfig\tCustom\n", text);
-			Assert.Contains("Decide\t335\n", text);        // KeyCode.JoystickButton5
+			Assert.Contains("Decide\t335\n", text);           // KeyCode.JoystickButton5
 			Assert.Contains("LL\t" + (7 << 16) + "\n", text); // AxisCode.Axis4_Plus
-			Assert.Contains("RL\t332\n", text);            // unchanged: JoystickButton2
+			Assert.Contains("RL\t332\n", text);               // unchanged: JoystickButton2
 		}
 
 		[Fact]
@@ -162,7 +162,7 @@ namespace Telvefen.Tests
 		{
 			GameRun run = GameRun.Start(800, null, Script(OpenCredit,
 				"450 key Return",
-				"550 key Return", "700 key Escape"));                 // the cursor is back on Credit
+				"550 key Return", "700 key Escape")); // the cursor is back on Credit
 
 			Assert.DoesNotContain("exception", run.Output);
 			Assert.Equal("ended: frames at frame 800", run.Ending);
