@@ -530,6 +530,7 @@ namespace Telvefen
             {
                 size = (int)file.GetSize();
                 fileRes = file.Read( ref m_Data, 0, size );
+                file.Close();
                 if ( fileRes == Lib.CFile.Result.Success )
                 {
                     ResetDataCount();
@@ -537,8 +538,7 @@ namespace Telvefen
                     // データサイズ
                     ushort decDataSize = GetDataU16();
 
-                    // A header larger than the file means a truncated or corrupt file. Returning
-                    // here skips file.Close.
+                    // A header larger than the file means a truncated or corrupt file.
                     if ( decDataSize > size )
                     {
                         return Result.Broken;
