@@ -1,9 +1,12 @@
 // Stand-in for the Unity engine's audio: sources keep the clip, volume, pan and loop they are
-// given and whether they play; there is no sound device, so a played clip ends only on Stop.
+// given; there is no sound device, so a played clip counts as playing for its length on the
+// host's frame clock (forever when looped) or until Stop.
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
+		// Seconds, from the sound file's header.
+		internal float length;
 	}
 
 	public class AudioListener : Behaviour
@@ -16,16 +19,24 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1.0f;
 		public float panStereo;
-		public bool isPlaying { get; private set; }
+
+		private bool m_Playing;
+		private float m_StartTime;
+
+		public bool isPlaying
+		{
+			get { return m_Playing && clip != null && (loop || Time.realtimeSinceStartup - m_StartTime < clip.length); }
+		}
 
 		public void Play()
 		{
-			isPlaying = clip != null;
+			m_Playing = true;
+			m_StartTime = Time.realtimeSinceStartup;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
+			m_Playing = false;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's resources and assets: Resources.Load reads the game's Resources
-// folder (Resources.root): NAME.bytes as a TextAsset, the size of NAME.png as a Texture2D, a sound
-// file NAME.wav or NAME.ogg as an AudioClip; null when the file is missing, as Unity answers.
+// folder (Resources.root): NAME.bytes as a TextAsset, the size of NAME.png as a Texture2D, the
+// length of NAME.wav as an AudioClip; null when the file is missing, as Unity answers.
 using System;
 using System.IO;
 
@@ -41,13 +41,9 @@ namespace UnityEngine
 			}
 			else if (systemTypeInstance == typeof(AudioClip))
 			{
-				foreach (string ext in new[] { ".wav", ".ogg" })
+				if (File.Exists(file + ".wav"))
 				{
-					if (File.Exists(file + ext))
-					{
-						obj = new AudioClip();
-						break;
-					}
+					obj = LoadWav(file + ".wav");
 				}
 			}
 			else if (File.Exists(file + ".bytes"))
@@ -59,6 +55,31 @@ namespace UnityEngine
 				obj.name = Path.GetFileName(path);
 			}
 			return obj;
+		}
+
+		// A WAV's length: the size of its data chunk over the byte rate of its fmt chunk.
+		private static AudioClip LoadWav(string file)
+		{
+			byte[] b = File.ReadAllBytes(file);
+			int byteRate = 0;
+			int dataSize = 0;
+			for (int pos = 12; pos + 8 <= b.Length; )
+			{
+				string id = System.Text.Encoding.ASCII.GetString(b, pos, 4);
+				int size = BitConverter.ToInt32(b, pos + 4);
+				if (id == "fmt " && pos + 20 <= b.Length)
+				{
+					byteRate = BitConverter.ToInt32(b, pos + 16);
+				}
+				else if (id == "data")
+				{
+					dataSize = size;
+				}
+				pos += 8 + size + (size & 1);
+			}
+			AudioClip clip = new AudioClip();
+			clip.length = byteRate > 0 ? (float)dataSize / byteRate : 0.0f;
+			return clip;
 		}
 
 		// A PNG's width and height are the first two big-endian words of its IHDR chunk.

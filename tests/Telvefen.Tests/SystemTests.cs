@@ -149,28 +149,29 @@ namespace Telvefen.Tests
 		public void Sound_ScreensPlayTheirBgm_ActionsTheirSe_AtTheVolumesOfTheConfig()
 		{
 			// Menu: Up Return to Config; BGM one step down (Left Return), SE one step down (Down
-			// Left Return); Escape back to the menu; Left Return to Credit.
-			GameRun run = GameRun.Start(900, null, "300 key UpArrow", "320 key Return", "420 key LeftArrow", "440 key Return",
-				"460 key DownArrow", "480 key LeftArrow", "500 key Return", "540 key Escape", "700 key LeftArrow", "720 key Return");
+			// Left Return); Escape back to the menu, where Left plays the cursor SE two frames before
+			// the end (the placeholder clip lasts 0.1 s).
+			GameRun run = GameRun.Start(702, null, "300 key UpArrow", "320 key Return", "420 key LeftArrow", "440 key Return",
+				"460 key DownArrow", "480 key LeftArrow", "500 key Return", "540 key Escape", "700 key LeftArrow");
 
 			Assert.DoesNotContain("exception", run.Output);
-			Assert.Equal("Credit", run.Call(run.Instance("Telvefen.CSequenceMan"), "GgetSequenceId").ToString());
+			Assert.Equal("EventSelect", run.Call(run.Instance("Telvefen.CSequenceMan"), "GgetSequenceId").ToString());
+			Assert.Equal("Config", run.Call(run.Instance("Telvefen.CSequenceMan"), "GetSequenceId_Prev").ToString());
 			object cd = run.Instance("Telvefen.CConfigData");
 			Assert.Equal(6, run.Call(cd, "GetVolume", SoundType.Bgm));
 			Assert.Equal(6, run.Call(cd, "GetVolume", SoundType.Se));
 			Assert.Contains("[Sound]\nVolumeBgm\t6\nVolumeSe\t6\n", File.ReadAllText(Path.Combine(run.DataDir, "Config.svt")));
 
-			// The menu's and Config's BGM have stopped; Credit's loops. The stand-in's clips never
-			// end, so every SE played is still held, in the order played.
+			// Config's BGM has stopped and the menu's loops again; of the SEs only the last one is
+			// still playing.
 			var players = Players(run);
 			var bgm = players.FindAll(p => p.loop);
 			Assert.Single(bgm);
-			Assert.Equal("Credit", bgm[0].id);
+			Assert.Equal("Town_3", bgm[0].id);
 			Assert.True(bgm[0].playing);
 			Assert.Equal(0.6f * bgm[0].resVolume, bgm[0].volume, 4);
 			var se = players.FindAll(p => !p.loop);
-			Assert.Equal(new[] { "Cursor_1", "Decide_1", "Cursor_1", "Decide_1", "Cursor_1", "Cursor_1", "Decide_1", "Cancel_1", "Cursor_1", "Decide_1" },
-				se.ConvertAll(p => p.id).ToArray());
+			Assert.Equal(new[] { "Cursor_1" }, se.ConvertAll(p => p.id).ToArray());
 			foreach (var p in se)
 			{
 				Assert.Equal(0.6f * p.resVolume, p.volume, 4);
