@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using Telvefen;
+using Xunit;
+
+namespace Telvefen.Tests
+{
+	/// <summary>
+	/// The three stages of the menu, played through the host program from a fresh data folder:
+	/// playing (jobs.md 4), clearing with the record saved (5) and the boss event scripts (8).
+	/// Maps (src/Resources, /work/gen/NOTES.md): the generator is two chips below the start, in
+	/// the line of fire, and dies in three hits before it spawns anything; the portal is three
+	/// chips left of the start (on warp maps, right of the warp exit; on boss maps, next to the
+	/// start). Loading and appearing take a fixed time, so each map's Action state begins at a
+	/// fixed frame; the boss fight alone varies (the game's random numbers are not seeded).
+	/// </summary>
+	public class StageTests
+	{
+		// Menu keys, then per map: shots down at the generator and the walk to the portal.
+		private static string[] Menu(int downs)
+		{
+			var lines = new List<string>();
+			for (int i = 0; i < downs; i++)
+			{
+				lines.Add((200 + 20 * i) + " key DownArrow");
+			}
+			lines.Add("240 key Return");
+			return lines.ToArray();
+		}
+
+		private static IEnumerable<string> Shots(int from, int count, string key = "Z")
+		{
+			for (int i = 0; i < count; i++)
+			{
+				yield return (from + 30 * i) + " key " + key;
+			}
+		}
+
+		// a = the frame the map's Action begins.
+		private static IEnumerable<string> Plain(int a)
+		{
+			foreach (string s in Shots(a + 12, 4)) yield return s;
+			yield return (a + 132) + " hold LeftArrow 80";
+		}
+
+		// Shots, then right onto the warp point, and from its exit right to the portal.
+		private static IEnumerable<string> Warp(int a)
+		{
+			foreach (string s in Shots(a + 12, 4)) yield return s;
+			yield return (a + 132) + " hold RightArrow 84";
+			yield return (a + 326) + " hold RightArrow 80";
+		}
+
+		// W skips the boss script; then shots at the generator and the boss behind it.
+		private static IEnumerable<string> Boss(int a)
+		{
+			yield return (a - 43) + " key W";
+			foreach (string s in Shots(a + 12, 10)) yield return s;
+		}
+
+		private static string[] Script(string[] menu, params IEnumerable<string>[] maps)
+		{
+			var lines = new List<string>(menu);
+			foreach (IEnumerable<string> m in maps)
+			{
+				lines.AddRange(m);
+			}
+			return lines.ToArray();
+		}
+
+		private static readonly string[] Stage1 = Script(Menu(0), Plain(418), Plain(1012), Boss(1707));
+		private static readonly string[] Stage2 = Script(Menu(1), Plain(418), Plain(1012), Boss(1707));
+		private static readonly string[] Stage3 = Script(Menu(2), Warp(418), Plain(1205), Warp(1799), Boss(2686));
+
+		private static object Field(object obj, string name)
+		{
+			for (Type t = obj.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (f != null)
+				{
+					return f.GetValue(obj);
+				}
+			}
+			throw new ArgumentException("no field " + name);
+		}
+
+		private static float X(object vector3)
+		{
+			return (float)Field(vector3, "x");
+		}
+
+		// The ids of the bullets in flight.
+		private static List<string> Bullets(GameRun run)
+		{
+			object om = run.Instance("Telvefen.CObjectMan");
+			var ids = new List<string>();
+			int n = (int)run.Call(om, "GetObjectNum", ObjectType.Bullet);
+			for (int i = 0; i < n; i++)
+			{
+				object b = run.Call(om, "GetObjectFromIndex", ObjectType.Bullet, i);
+				if (b != null)
+				{
+					ids.Add(run.Call(b, "GetObjectId").ToString());
+				}
+			}
+			return ids;
+		}
+
+		// Whether the inventory holds the item: globes and stones in their lists, consumables
+		// above the count the menu's loadout starts with (2 herbs, 5 of each other one).
+		private static bool Holds(GameRun run, object item)
+		{
+			object pd = run.Instance("Telvefen.CPlayData");
+			object id = run.Call(item, "GetItemId");
+			object type = Field(run.Call(item, "GetDB"), "m_ItemType");
+			if (type.ToString() == "EXPEND")
+			{
+				return (int)run.Call(pd, "GetItemHaveNum", id) > (id.ToString() == "Expend_Herb" ? 2 : 5);
+			}
+			object list = run.Call(pd, "GetItemList", type);
+			for (int i = 0; i < (int)run.Call(list, "GetItemKindNumMax"); i++)
+			{
+				object held = run.Call(list, "GetItemDataFromIndex", i);
+				if (held != null && run.Call(held, "GetItemId").Equals(id))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		[Fact]
+		public void StagePlay_MovesCastsByGradeAndDefeatsEnemies()
+		{
+			// S1A4: on P1 Z (G1) kills the generator while X, C and V (G2-G4) are refused at
+			// grade G1; the portal takes the player to P2 and P3. The two phase bonuses (rank S:
+			// two large mana each) raise the grade to G2 on P3, where the player walks left and
+			// casts X (G2) and Z (G1); C and V are still refused.
+			var input = new List<string>(Script(Menu(0), Plain(418), Plain(1012)));
+			input.AddRange(new[] { "445 key X", "475 key C", "505 key V" });
+			input.AddRange(new[] { "1664 key W", "1719 hold LeftArrow 20", "1790 key X", "1830 key Z", "1840 key C", "1850 key V" });
+			GameRun run = GameRun.Start(1860, null, input.ToArray());
+
+			Assert.DoesNotContain("exception", run.Output);
+			object pd = run.Instance("Telvefen.CPlayData");
+			Assert.Equal("S1A4P3", run.Call(pd, "GetMapId").ToString());
+			Assert.Equal(2, run.Call(pd, "GetTotalEnemyDestroyCount"));
+			object psd = run.Call(pd, "GetPlayerStatusData");
+			Assert.Equal("G2", run.Call(psd, "GetGrade").ToString());
+			object player = run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
+			Assert.InRange(X(run.Call(player, "GetPos")), 270f, 290f);
+
+			List<string> bullets = Bullets(run);
+			Assert.Equal(new[] { "BULLET_FLAME_LANCE_1_CN", "BULLET_MAGIC_RAY_1" }, bullets.ToArray());
+			// 20 MP per cast, from the maximum of G2 (recovery stops while a gauge reloads).
+			Assert.Equal(230, (int)(float)Field(psd, "m_Mp"));
+		}
+
+		[Theory]
+		[InlineData(1, "S1A4", 4000)]
+		[InlineData(2, "S2A4", 4000)]
+		[InlineData(3, "S3A6", 5000)]
+		public void StageClear_SavesTheRecord_WhichTheMenuShows(int stage, string stageId, int frames)
+		{
+			string[] input = stage == 1 ? Stage1 : stage == 2 ? Stage2 : Stage3;
+			GameRun first = GameRun.Start(frames, null, input);
+
+			Assert.DoesNotContain("exception", first.Output);
+			Assert.Equal("EventSelect", first.Call(first.Instance("Telvefen.CSequenceMan"), "GgetSequenceId").ToString());
+			// The stage result's reward went into the inventory.
+			object result = first.Instance("Telvefen.CDispResult");
+			Assert.True((bool)Field(result, "m_bAddItem"));
+			Assert.True(Holds(first, Field(result, "m_RewardItemData")));
+			byte[] file = File.ReadAllBytes(Path.Combine(first.DataDir, "FileDemo.svb"));
+			Assert.DoesNotContain("StageData", Encoding.UTF8.GetString(file));
+
+			// A later start reads the record back, and the menu shows its time.
+			GameRun second = GameRun.Start(240, first.DataDir);
+			object pd = second.Instance("Telvefen.CPlayData");
+			StageId id = (StageId)Enum.Parse(typeof(StageId), stageId);
+			ushort time = (ushort)second.Call(pd, "GetRecordTime", id, DifficultyType.Normal);
+			Assert.InRange(time, (ushort)1, (ushort)60);
+			Assert.Contains(second.Call(pd, "GetResultRank", id, DifficultyType.Normal).ToString(), new[] { "RankS", "RankA", "RankB" });
+			object menu = Field(second.Instance("Telvefen.CSequenceMan"), "m_Task");
+			Type dispId = menu.GetType().GetNestedType("DispObjId", BindingFlags.NonPublic);
+			int slot = (int)Enum.Parse(dispId, "Font_Time_Item1") + stage - 1;
+			object font = Field(((Array)Field(menu, "m_DispObj")).GetValue(slot), "m_Font");
+			Assert.Equal(string.Format("{0,2}:{1:D2}", time / 60, time % 60), Field(font, "m_Str"));
+		}
+
+		[Fact]
+		public void BossEvent_RunsInTheMessageWindow_AndWSkipsIt()
+		{
+			// S1A4P3: the boss script adds the boss and waits in the message window for Decide.
+			string[] toBoss = Script(Menu(0), Plain(418), Plain(1012));
+			GameRun waiting = GameRun.Start(1700, null, toBoss);
+
+			Assert.DoesNotContain("exception", waiting.Output);
+			Assert.False((bool)waiting.Call(waiting.Instance("Telvefen.CScriptEngine"), "IsEnd"));
+			object mw = waiting.Instance("Telvefen.CMessageWindow");
+			Assert.True((bool)waiting.Call(mw, "IsWait"));
+			var texts = new List<object>();
+			foreach (object d in (Array)Field(mw, "m_DispObj"))
+			{
+				object font = d == null ? null : Field(d, "m_Font");
+				texts.Add(font == null ? null : Field(font, "m_Str"));
+			}
+			Assert.Contains("Event_S1A4_001_Emil", texts);
+			object om = waiting.Instance("Telvefen.CObjectMan");
+			Assert.Equal(1, waiting.Call(om, "GetObjectNumFromObjectSubType", ObjectType.Enemy, ObjectSubType.Boss));
+			Assert.True((bool)waiting.Call(waiting.Instance("Telvefen.CPlayData"), "IsGamePause"));
+
+			// W skips the rest: the window closes, the boss stays and play goes on.
+			var input = new List<string>(toBoss) { "1664 key W" };
+			GameRun skipped = GameRun.Start(1720, null, input.ToArray());
+			Assert.True((bool)skipped.Call(skipped.Instance("Telvefen.CScriptEngine"), "IsEnd"));
+			Assert.True((bool)skipped.Call(skipped.Instance("Telvefen.CMessageWindow"), "IsEnd"));
+			om = skipped.Instance("Telvefen.CObjectMan");
+			Assert.Equal(1, skipped.Call(om, "GetObjectNumFromObjectSubType", ObjectType.Enemy, ObjectSubType.Boss));
+			Assert.False((bool)skipped.Call(skipped.Instance("Telvefen.CPlayData"), "IsGamePause"));
+		}
+	}
+}
