@@ -116,9 +116,8 @@ namespace Telvefen.Lib
 				float dot = v1.x * v2.x + v1.y * v2.y;
 				float cross = v1.x * v2.y - v1.y * v2.x;
 
-				// Any exactly parallel, antiparallel or perpendicular pair returns float.MaxValue,
-				// including (1,0) with (1,0).
-				if(dot != 0.0f && cross != 0.0f)
+				// Only a zero-length vector (dot and cross both 0) returns float.MaxValue.
+				if(dot != 0.0f || cross != 0.0f)
 				{
 					// Signed angle in -pi..pi, positive when v2 is counterclockwise of v1.
 					angle = Mathf.Atan2(cross, dot);
@@ -295,7 +294,7 @@ namespace Telvefen.Lib
 				float dot = v1.x * v2.x + v1.y * v2.y;
 				float cross = v1.x * v2.y - v1.y * v2.x;
 
-				if(dot != 0.0f && cross != 0.0f)
+				if(dot != 0.0f || cross != 0.0f)
 				{
 					angle = Mathf.Atan2(cross, dot);
 				}

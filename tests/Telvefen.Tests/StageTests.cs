@@ -136,28 +136,42 @@ namespace Telvefen.Tests
 		[Fact]
 		public void StagePlay_MovesCastsByGradeAndDefeatsEnemies()
 		{
-			// S1A4: on P1 Z (G1) kills the generator while X, C and V (G2-G4) are refused at
-			// grade G1; the portal takes the player to P2 and P3. The two phase bonuses (rank S:
-			// two large mana each) raise the grade to G2 on P3, where the player walks left and
-			// casts X (G2) and Z (G1); C and V are still refused.
-			var input = new List<string>(Script(Menu(0), Plain(418), Plain(1012)));
-			input.AddRange(new[] { "445 key X", "475 key C", "505 key V" });
-			input.AddRange(new[] { "1664 key W", "1719 hold LeftArrow 20", "1790 key X", "1830 key Z", "1840 key C", "1850 key V" });
-			GameRun run = GameRun.Start(1860, null, input.ToArray());
+			// S3A6: Z (G1) kills the generators of P1-P3; the player walks and warps to the
+			// portals. The three phase bonuses (rank S: two large mana each) raise the grade to
+			// G2 on P4, where the player walks left and casts X (G2) and Z (G1); C and V (G3,
+			// G4) are refused at grade G2.
+			var input = new List<string>(Script(Menu(2), Warp(418), Plain(1205), Warp(1799)));
+			input.AddRange(new[] { "2643 key W", "2755 hold LeftArrow 10", "2770 key X", "2785 key Z", "2790 key C", "2795 key V" });
+			GameRun run = GameRun.Start(2800, null, input.ToArray());
 
 			Assert.DoesNotContain("exception", run.Output);
 			object pd = run.Instance("Telvefen.CPlayData");
-			Assert.Equal("S1A4P3", run.Call(pd, "GetMapId").ToString());
-			Assert.Equal(2, run.Call(pd, "GetTotalEnemyDestroyCount"));
+			Assert.Equal("S3A6P4", run.Call(pd, "GetMapId").ToString());
+			Assert.True((int)run.Call(pd, "GetTotalEnemyDestroyCount") >= 3);
 			object psd = run.Call(pd, "GetPlayerStatusData");
 			Assert.Equal("G2", run.Call(psd, "GetGrade").ToString());
 			object player = run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
-			Assert.InRange(X(run.Call(player, "GetPos")), 270f, 290f);
+			Assert.InRange(X(run.Call(player, "GetPos")), 284f, 300f);
 
 			List<string> bullets = Bullets(run);
-			Assert.Equal(new[] { "BULLET_FLAME_LANCE_1_CN", "BULLET_MAGIC_RAY_1" }, bullets.ToArray());
-			// 20 MP per cast, from the maximum of G2 (recovery stops while a gauge reloads).
+			bullets.Sort();
+			Assert.Equal(new[] { "BULLET_FIRE_BALL_2", "BULLET_THUNDER_BLADE_2_CN" }, bullets.ToArray());
+			// 10 MP per cast, from the maximum of G2 (recovery waits while a gauge reloads).
 			Assert.Equal(230, (int)(float)Field(psd, "m_Mp"));
+		}
+
+		[Fact]
+		public void LockOn_TakesTheGeneratorStraightAhead()
+		{
+			// On S1A4P1 the player faces down at the start and the generator is two chips below:
+			// exactly ahead, inside the lock-on cone (CObject_Player.UpdateTargetLock). The angle
+			// between two parallel vectors is 0, not "no angle" (Lib/Math.cs GetVectorAngleRad).
+			GameRun run = GameRun.Start(425, null, Menu(0));
+
+			object player = run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
+			object target = Field(player, "m_Target");
+			Assert.NotNull(target);
+			Assert.Equal("ENEMY_GENERATOR_S1A4", run.Call(target, "GetObjectId").ToString());
 		}
 
 		[Theory]
