@@ -185,25 +185,62 @@ namespace Telvefen.Tests
 
 			Assert.DoesNotContain("exception", first.Output);
 			Assert.Equal("EventSelect", first.Call(first.Instance("Telvefen.CSequenceMan"), "GgetSequenceId").ToString());
-			// The stage result's reward went into the inventory.
+			StageId id = (StageId)Enum.Parse(typeof(StageId), stageId);
+			object pd = first.Instance("Telvefen.CPlayData");
+			ushort time = (ushort)first.Call(pd, "GetRecordTime", id, DifficultyType.Normal);
+			string rank = first.Call(pd, "GetResultRank", id, DifficultyType.Normal).ToString();
+			Assert.InRange(time, (ushort)1, (ushort)60);
+			Assert.Contains(rank, new[] { "RankS", "RankA", "RankB" });
+			// The stage result showed that time and rank, and its reward went into the inventory.
 			object result = first.Instance("Telvefen.CDispResult");
+			int[] digits = { time / 600, time / 60 % 10, time % 60 / 10, time % 10 };
+			for (int i = 0; i < 4; i++)
+			{
+				Assert.Same(SpriteData(first, (int)SpriteDataId.LimitTime_0 + digits[i]), Shown(first, result, "Spr_ClearTime_Value" + (i + 1)));
+			}
+			Assert.Same(SpriteData(first, (int)SpriteDataId.Result_Rank_S + (int)Enum.Parse(typeof(ResultRank), rank)), Shown(first, result, "Spr_Rank_Rank"));
 			Assert.True((bool)Field(result, "m_bAddItem"));
 			Assert.True(Holds(first, Field(result, "m_RewardItemData")));
+			Assert.Equal(MenuTime(time), MenuText(first, stage));
 			byte[] file = File.ReadAllBytes(Path.Combine(first.DataDir, "FileDemo.svb"));
 			Assert.DoesNotContain("StageData", Encoding.UTF8.GetString(file));
 
-			// A later start reads the record back, and the menu shows its time.
+			// A later start reads the record back from the file, and its menu shows it.
 			GameRun second = GameRun.Start(240, first.DataDir);
-			object pd = second.Instance("Telvefen.CPlayData");
-			StageId id = (StageId)Enum.Parse(typeof(StageId), stageId);
-			ushort time = (ushort)second.Call(pd, "GetRecordTime", id, DifficultyType.Normal);
-			Assert.InRange(time, (ushort)1, (ushort)60);
-			Assert.Contains(second.Call(pd, "GetResultRank", id, DifficultyType.Normal).ToString(), new[] { "RankS", "RankA", "RankB" });
-			object menu = Field(second.Instance("Telvefen.CSequenceMan"), "m_Task");
-			Type dispId = menu.GetType().GetNestedType("DispObjId", BindingFlags.NonPublic);
-			int slot = (int)Enum.Parse(dispId, "Font_Time_Item1") + stage - 1;
-			object font = Field(((Array)Field(menu, "m_DispObj")).GetValue(slot), "m_Font");
-			Assert.Equal(string.Format("{0,2}:{1:D2}", time / 60, time % 60), Field(font, "m_Str"));
+			pd = second.Instance("Telvefen.CPlayData");
+			Assert.Equal(time, second.Call(pd, "GetRecordTime", id, DifficultyType.Normal));
+			Assert.Equal(rank, second.Call(pd, "GetResultRank", id, DifficultyType.Normal).ToString());
+			Assert.Equal(MenuTime(time), MenuText(second, stage));
+		}
+
+		private static string MenuTime(int t)
+		{
+			return string.Format("{0,2}:{1:D2}", t / 60, t % 60);
+		}
+
+		// The i-th element of a screen's private m_DispObj array, by its DispObjId name.
+		private static object DispObj(object screen, string name)
+		{
+			Type ids = screen.GetType().GetNestedType("DispObjId", BindingFlags.NonPublic);
+			return ((Array)Field(screen, "m_DispObj")).GetValue((int)Enum.Parse(ids, name));
+		}
+
+		// The record time the menu shows for the stage.
+		private static object MenuText(GameRun run, int stage)
+		{
+			object menu = Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
+			return Field(Field(DispObj(menu, "Font_Time_Item" + stage), "m_Font"), "m_Str");
+		}
+
+		// The sprite record a display object shows, and the record of a sprite id.
+		private static object Shown(GameRun run, object screen, string name)
+		{
+			return run.Call(run.Call(DispObj(screen, name), "GetSprite"), "GetDBSpriteData");
+		}
+
+		private static object SpriteData(GameRun run, int spriteId)
+		{
+			return run.Static("Telvefen.CDBParam", "GetSpriteData", (SpriteDataId)spriteId);
 		}
 
 		[Fact]
