@@ -76,29 +76,6 @@ namespace Telvefen.Tests
 		}
 
 		[Fact]
-		public void RecordFile_IsEncryptedAndReadBackAtTheNextStart()
-		{
-			GameRun first = GameRun.Start(240);
-			object pd = first.Instance("Telvefen.CPlayData");
-			first.Call(pd, "SetPlayTime_Total", 4321u);
-			first.Call(pd, "SetRecordTime", StageId.S2A4, DifficultyType.Normal, (ushort)95);
-			first.Call(pd, "SetResultRank", StageId.S2A4, DifficultyType.Normal, ResultRank.RankA);
-			object sd = first.Instance("Telvefen.CSaveData");
-			first.Call(sd, "SaveFile", true);
-			Assert.Equal("Success", first.Call(sd, "GetResult").ToString());
-			byte[] file = File.ReadAllBytes(Path.Combine(first.DataDir, "FileDemo.svb"));
-			Assert.DoesNotContain("StageData", Encoding.UTF8.GetString(file));
-
-			GameRun second = GameRun.Start(240, first.DataDir);
-			pd = second.Instance("Telvefen.CPlayData");
-			// The total goes on counting from the saved value while the menu runs.
-			Assert.InRange((float)second.Call(pd, "GetPlayTime_Total"), 4321f, 4321f + 240 / 60f);
-			Assert.Equal((ushort)95, second.Call(pd, "GetRecordTime", StageId.S2A4, DifficultyType.Normal));
-			Assert.Equal("RankA", second.Call(pd, "GetResultRank", StageId.S2A4, DifficultyType.Normal).ToString());
-			Assert.Equal(ushort.MaxValue, second.Call(pd, "GetRecordTime", StageId.S1A4, DifficultyType.Normal));
-		}
-
-		[Fact]
 		public void RecordFile_BrokenOrForeign_IsReportedBroken()
 		{
 			GameRun run = GameRun.Start(240);

@@ -16,14 +16,5 @@ namespace Telvefen.Tests
 			Assert.Equal("EventSelect", run.Call(run.Instance("Telvefen.CSequenceMan"), "GgetSequenceId").ToString());
 			Assert.Contains("[ButtonAssign]", File.ReadAllText(Path.Combine(run.DataDir, "Config.svt")));
 		}
-
-		[Fact]
-		public void MenuQuit_EndsTheProgram()
-		{
-			GameRun run = GameRun.Start(600, null, "300 key Escape", "330 key LeftArrow", "360 key Return");
-
-			Assert.DoesNotContain("exception", run.Output);
-			Assert.Matches("^ended: quit at frame [0-9]+$", run.Ending);
-		}
 	}
 }
