@@ -614,7 +614,7 @@ namespace Telvefen {
 					if (m_SkipTimer < 0.0f) m_SkipTimer = 0.0f;
 					if (m_WaitTimer <= 0.0f) {
 						m_Phase = 200;
-					} else if (m_SkipTimer <= 2.0f) {
+					} else if (m_SkipTimer <= 0.0f) {
 						if (CVirtualPad.GetInstance().IsTrigger(BtnId.Decide) || CVirtualPad.GetInstance().IsTrigger(BtnId.Cancel) || CTouch.GetInstance().IsTrigger()) {
 							m_Phase = 200;
 						}
