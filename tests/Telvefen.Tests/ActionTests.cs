@@ -364,10 +364,12 @@ namespace Telvefen.Tests
 			Assert.Equal(304f, PlayerX(resumed));
 			Assert.InRange((float)resumed.Call(resumed.Instance("Telvefen.CPlayData"), "GetPlayTime_Phase"), 73 / 60f, 75 / 60f);
 
-			// Down, Return: Abort fades out, saves the record file and opens the menu.
+			// Down, Return: Abort fades out, saves the record file (on a worker thread, which the
+			// test waits for) and opens the menu.
 			GameRun aborted = GameRun.Start(600, null, Menu(1).Concat("450 key W", "480 key DownArrow", "500 key Return"));
 			Assert.Equal("EventSelect", Sequence(aborted));
-			Assert.True(File.Exists(Path.Combine(aborted.DataDir, "FileDemo.svb")));
+			aborted.Call(aborted.Instance("Telvefen.CSaveData"), "Wait");
+			Assert.True(new FileInfo(Path.Combine(aborted.DataDir, "FileDemo.svb")).Length > 0);
 		}
 
 		private static object FindTask(GameRun run)
