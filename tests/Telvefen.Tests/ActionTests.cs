@@ -31,19 +31,6 @@ namespace Telvefen.Tests
 			return lines;
 		}
 
-		private static object Field(object obj, string name)
-		{
-			for (Type t = obj.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (f != null)
-				{
-					return f.GetValue(obj);
-				}
-			}
-			throw new ArgumentException("no field " + name);
-		}
-
 		private static object Player(GameRun run)
 		{
 			return run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
@@ -51,7 +38,7 @@ namespace Telvefen.Tests
 
 		private static float PlayerX(GameRun run)
 		{
-			return (float)Field(run.Call(Player(run), "GetPos"), "x");
+			return (float)GameRun.Field(run.Call(Player(run), "GetPos"), "x");
 		}
 
 		private static object Status(GameRun run)
@@ -61,7 +48,7 @@ namespace Telvefen.Tests
 
 		private static int Mp(GameRun run)
 		{
-			return (int)(float)Field(Status(run), "m_Mp");
+			return (int)(float)GameRun.Field(Status(run), "m_Mp");
 		}
 
 		// The ids of the live objects of a type (SubID for effects: their EffectId).
@@ -96,7 +83,7 @@ namespace Telvefen.Tests
 		{
 			object gui = run.Instance("Telvefen.CGuidance");
 			Type ids = run.Type("Telvefen.CGuidance+SprId");
-			object spr = ((Array)Field(gui, "m_Spr")).GetValue((int)Enum.Parse(ids, slot));
+			object spr = ((Array)GameRun.Field(gui, "m_Spr")).GetValue((int)Enum.Parse(ids, slot));
 			return run.Call(spr, "GetDBSpriteData");
 		}
 
@@ -106,12 +93,12 @@ namespace Telvefen.Tests
 			// Walking left from x 304: one unit a frame; after 60 frames the dash adds half.
 			string[] input = Menu(1).Concat("430 hold LeftArrow 100");
 			GameRun walking = GameRun.Start(485, null, input);
-			Assert.False((bool)Field(Player(walking), "m_bDash"));
+			Assert.False((bool)GameRun.Field(Player(walking), "m_bDash"));
 			Assert.InRange(PlayerX(walking), 304f - 56f, 304f - 54f);
 
 			GameRun dashing = GameRun.Start(525, null, input);
 			Assert.DoesNotContain("exception", dashing.Output);
-			Assert.True((bool)Field(Player(dashing), "m_bDash"));
+			Assert.True((bool)GameRun.Field(Player(dashing), "m_bDash"));
 			Assert.InRange(PlayerX(dashing), 304f - 60f - 1.5f * 36f, 304f - 60f - 1.5f * 34f);
 			Assert.Contains("DashSmoke_01", Objects(dashing, ObjectType.Effect));
 		}
@@ -175,7 +162,7 @@ namespace Telvefen.Tests
 			Assert.Empty(Objects(run, ObjectType.Item));
 			object psd = Status(run);
 			Assert.Equal("G2", run.Call(psd, "GetGrade").ToString());
-			Assert.Equal(250, (int)Field(psd, "m_MpMax"));
+			Assert.Equal(250, (int)GameRun.Field(psd, "m_MpMax"));
 
 			// The chest's item (a globe or a stone) is held (the loadout's are equipped, not held;
 			// the generator drops one more item once in 25).
@@ -194,8 +181,8 @@ namespace Telvefen.Tests
 			}
 			object windows = run.Instance("Telvefen.CItemGetWindowMan");
 			Assert.False((bool)run.Call(windows, "IsEnd"));
-			object top = ((Array)Field(windows, "m_List_Render")).GetValue(0);
-			Assert.Contains((string)run.Call(Field(top, "m_Font"), "GetText"), held);
+			object top = ((Array)GameRun.Field(windows, "m_List_Render")).GetValue(0);
+			Assert.Contains((string)run.Call(GameRun.Field(top, "m_Font"), "GetText"), held);
 		}
 
 		[Fact]
@@ -218,22 +205,22 @@ namespace Telvefen.Tests
 			Assert.Equal("S2A4P2", run.Call(run.Instance("Telvefen.CPlayData"), "GetMapId").ToString());
 			object psd = Status(run);
 			Assert.Equal("G4", run.Call(psd, "GetGrade").ToString());
-			Assert.Equal((int)Field(psd, "m_MpMax") - 6 * 10, Mp(run));
+			Assert.Equal((int)GameRun.Field(psd, "m_MpMax") - 6 * 10, Mp(run));
 			List<string> bullets = Objects(run, ObjectType.Bullet);
 			Assert.Contains("BULLET_ICE_NEEDLE_2", bullets);
 			Assert.Contains("BULLET_DIAMOND_DUST_2_C1", bullets);
-			Assert.Equal("Idle", Field(Player(run), "m_ActionState").ToString());
+			Assert.Equal("Idle", GameRun.Field(Player(run), "m_ActionState").ToString());
 		}
 
 		// The sprite records of the digits the number popups show now.
 		private static List<object> Numbers(GameRun run)
 		{
-			object active = Field(run.Instance("Telvefen.CNumberObjectMan"), "m_List_Active");
+			object active = GameRun.Field(run.Instance("Telvefen.CNumberObjectMan"), "m_List_Active");
 			var shown = new List<object>();
 			object end = run.Call(active, "End");
-			for (object n = run.Call(active, "Begin"); n != end; n = Field(n, "m_Next"))
+			for (object n = run.Call(active, "Begin"); n != end; n = GameRun.Field(n, "m_Next"))
 			{
-				shown.Add(run.Call(run.Call(Field(n, "m_Spr"), "GetSprite"), "GetDBSpriteData"));
+				shown.Add(run.Call(run.Call(GameRun.Field(n, "m_Spr"), "GetSprite"), "GetDBSpriteData"));
 			}
 			return shown;
 		}
@@ -263,13 +250,13 @@ namespace Telvefen.Tests
 			// the target and turns lock-on off, as the guidance shows; A again takes it back.
 			GameRun off = GameRun.Start(440, null, Menu(1).Concat("430 key A"));
 			Assert.DoesNotContain("exception", off.Output);
-			Assert.False((bool)Field(off.Instance("Telvefen.CPlayData"), "m_bEnableAutoLockOn"));
-			Assert.Null(Field(Player(off), "m_Target"));
+			Assert.False((bool)GameRun.Field(off.Instance("Telvefen.CPlayData"), "m_bEnableAutoLockOn"));
+			Assert.Null(GameRun.Field(Player(off), "m_Target"));
 			Assert.Same(SpriteData(off, SpriteDataId.Btn_AutoLockOn_Text_Off), Guidance(off, "Btn_AutoLockOn_Text"));
 
 			GameRun on = GameRun.Start(470, null, Menu(1).Concat("430 key A", "460 key A"));
-			Assert.True((bool)Field(on.Instance("Telvefen.CPlayData"), "m_bEnableAutoLockOn"));
-			Assert.Equal("ENEMY_GENERATOR_S1A4", on.Call(Field(Player(on), "m_Target"), "GetObjectId").ToString());
+			Assert.True((bool)GameRun.Field(on.Instance("Telvefen.CPlayData"), "m_bEnableAutoLockOn"));
+			Assert.Equal("ENEMY_GENERATOR_S1A4", on.Call(GameRun.Field(Player(on), "m_Target"), "GetObjectId").ToString());
 			Assert.Same(SpriteData(on, SpriteDataId.Btn_AutoLockOn_Text_On), Guidance(on, "Btn_AutoLockOn_Text"));
 		}
 
@@ -298,7 +285,7 @@ namespace Telvefen.Tests
 
 			Assert.DoesNotContain("exception", run.Output);
 			object generator = run.Call(run.Instance("Telvefen.CObjectMan"), "GetObjectFromIndex", ObjectType.Generator, 0);
-			int damage = 6 - (int)(float)Field(run.Call(generator, "GetBaseStatusData"), "m_Hp");
+			int damage = 6 - (int)(float)GameRun.Field(run.Call(generator, "GetBaseStatusData"), "m_Hp");
 			Assert.InRange(damage, 1, 5);
 			Assert.Equal(new[] { SpriteData(run, SpriteDataId.Value_L_White_0 + damage) }, Numbers(run).ToArray());
 			Assert.Contains("DamageNone_Burst", Objects(run, ObjectType.Effect));
@@ -309,7 +296,7 @@ namespace Telvefen.Tests
 			{
 				Assert.Same(SpriteData(run, SpriteDataId.LimitTime_0 + digits[i]), Guidance(run, slots[i]));
 			}
-			object money = ((Array)Field(run.Instance("Telvefen.CGuidance"), "m_Font")).GetValue(0);
+			object money = ((Array)GameRun.Field(run.Instance("Telvefen.CGuidance"), "m_Font")).GetValue(0);
 			Assert.Equal("0＄", run.Call(money, "GetText"));
 		}
 
@@ -343,7 +330,7 @@ namespace Telvefen.Tests
 			Assert.Equal("MainGame", Sequence(early));
 			Assert.False((bool)early.Call(early.Instance("Telvefen.CDispResult"), "IsEnd"));
 			Assert.Equal(0f, (float)early.Call(early.Instance("Telvefen.CPlayData"), "GetRestTime"));
-			Assert.Equal(200f, (float)Field(Status(early), "m_Hp"));
+			Assert.Equal(200f, (float)GameRun.Field(Status(early), "m_Hp"));
 
 			GameRun skipped = GameRun.Start(4560, null, Menu(1).Concat(shots).Concat("4400 key Return", "4460 key Return"));
 			Assert.Equal("EventSelect", Sequence(skipped));
@@ -358,7 +345,7 @@ namespace Telvefen.Tests
 			// counts only while the menu is closed: 74 of the 231 frames.
 			GameRun resumed = GameRun.Start(650, null, Menu(1).Concat("450 key W", "460 hold LeftArrow 60", "540 key W", "580 key Escape", "620 key Return"));
 			Assert.DoesNotContain("exception", resumed.Output);
-			object menu = Field(FindTask(resumed), "m_PauseMenu");
+			object menu = GameRun.Field(FindTask(resumed), "m_PauseMenu");
 			Assert.True((bool)resumed.Call(menu, "IsEnd"));
 			Assert.Equal("Return", resumed.Call(menu, "GetResult").ToString());
 			Assert.Equal(304f, PlayerX(resumed));
@@ -374,7 +361,7 @@ namespace Telvefen.Tests
 
 		private static object FindTask(GameRun run)
 		{
-			return Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
+			return GameRun.Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
 		}
 	}
 

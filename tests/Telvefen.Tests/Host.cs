@@ -98,6 +98,20 @@ namespace Telvefen.Tests
 			return Static(typeName, "GetInstance");
 		}
 
+		/// <summary>A field, private or not, of an object of a run; the screens keep their state private.</summary>
+		public static object Field(object obj, string name)
+		{
+			for (Type t = obj.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+				if (f != null)
+				{
+					return f.GetValue(obj);
+				}
+			}
+			throw new ArgumentException("no field " + name);
+		}
+
 		public Type Type(string typeName)
 		{
 			foreach (Assembly a in m_Context.Assemblies)

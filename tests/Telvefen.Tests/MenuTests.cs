@@ -23,20 +23,6 @@ namespace Telvefen.Tests
 			return open.Concat(lines).ToArray();
 		}
 
-		// A field of an object of the run; the screens keep their state private.
-		private static object Field(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (f != null)
-				{
-					return f.GetValue(o);
-				}
-			}
-			throw new ArgumentException("no field " + name);
-		}
-
 		private static object Sequencer(GameRun run)
 		{
 			return run.Instance("Telvefen.CSequenceMan");
@@ -45,7 +31,7 @@ namespace Telvefen.Tests
 		// The running screen (CTask_...) of the run.
 		private static object Screen(GameRun run)
 		{
-			return Field(Sequencer(run), "m_Task");
+			return GameRun.Field(Sequencer(run), "m_Task");
 		}
 
 		private static string Sequence(GameRun run)
@@ -90,14 +76,14 @@ namespace Telvefen.Tests
 			Assert.Equal("Config", Sequence(second));
 			// The screen marks each row's value in light blue.
 			object screen = Screen(second);
-			Array disp = (Array)Field(screen, "m_DispObj");
+			Array disp = (Array)GameRun.Field(screen, "m_DispObj");
 			Type ids = second.Type("Telvefen.CTask_Config+DispObjId");
 			object lightBlue = second.Type("Telvefen.Lib.LibDef").GetField("COLOR_LIGHT_BLUE").GetValue(null);
 			List<string> marked = new List<string>();
 			foreach (string name in Enum.GetNames(ids).Where(n => n.StartsWith("Font_Value_") && !n.StartsWith("Font_Value_Btn_")))
 			{
 				object font = second.Call(disp.GetValue((int)Enum.Parse(ids, name)), "GetFont");
-				if (Field(font, "m_Color").Equals(lightBlue))
+				if (GameRun.Field(font, "m_Color").Equals(lightBlue))
 				{
 					marked.Add(name.Substring("Font_Value_".Length));
 				}
@@ -112,7 +98,7 @@ namespace Telvefen.Tests
 			GameRun open = GameRun.Start(500, null, script);
 
 			Assert.DoesNotContain("exception", open.Output);
-			Assert.Equal("Wait", Field(Screen(open), "m_InputWaitState").ToString());
+			Assert.Equal("Wait", GameRun.Field(Screen(open), "m_InputWaitState").ToString());
 			Assert.True((bool)open.Call(open.Instance("Telvefen.CMessageWindow"), "IsWait"));
 
 			// A pad key closes it; Escape then leaves the screen (it would only close a window still open).
@@ -169,8 +155,8 @@ namespace Telvefen.Tests
 			// Back on the menu twice over: Return or Escape on the menu would have gone on elsewhere.
 			Assert.Equal("EventSelect", Sequence(run));
 			Assert.Equal("Credit", PrevSequence(run));
-			Assert.Equal("Menu", Field(Screen(run), "m_State").ToString());
-			Assert.Equal("Credit", Field(Screen(run), "m_Cursor").ToString());
+			Assert.Equal("Menu", GameRun.Field(Screen(run), "m_State").ToString());
+			Assert.Equal("Credit", GameRun.Field(Screen(run), "m_Cursor").ToString());
 		}
 
 		[Fact]
@@ -185,14 +171,14 @@ namespace Telvefen.Tests
 			Assert.DoesNotContain("exception", pages.Output);
 			Assert.Equal("HowToPlay", Sequence(pages));
 			object screen = Screen(pages);
-			Assert.Equal(1, Field(screen, "m_Page"));
-			Assert.Equal("Graphics/HowToPlay/HowToPlay_002_en", Field(screen, "m_TexFileName2"));
+			Assert.Equal(1, GameRun.Field(screen, "m_Page"));
+			Assert.Equal("Graphics/HowToPlay/HowToPlay_002_en", GameRun.Field(screen, "m_TexFileName2"));
 
 			GameRun back = GameRun.Start(900, null, script.Concat(new[] { "750 click 72 72", "800 key Escape" }).ToArray());
 			Assert.DoesNotContain("exception", back.Output);
 			Assert.Equal("EventSelect", Sequence(back));
 			Assert.Equal("HowToPlay", PrevSequence(back));
-			Assert.Equal("Menu", Field(Screen(back), "m_State").ToString());
+			Assert.Equal("Menu", GameRun.Field(Screen(back), "m_State").ToString());
 		}
 
 		[Fact]

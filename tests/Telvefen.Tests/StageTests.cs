@@ -75,22 +75,9 @@ namespace Telvefen.Tests
 		private static readonly string[] Stage2 = Script(Menu(1), Plain(418), Plain(1012), Boss(1707));
 		private static readonly string[] Stage3 = Script(Menu(2), Warp(418), Plain(1205), Warp(1799), Boss(2686));
 
-		private static object Field(object obj, string name)
-		{
-			for (Type t = obj.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (f != null)
-				{
-					return f.GetValue(obj);
-				}
-			}
-			throw new ArgumentException("no field " + name);
-		}
-
 		private static float X(object vector3)
 		{
-			return (float)Field(vector3, "x");
+			return (float)GameRun.Field(vector3, "x");
 		}
 
 		// The ids of the bullets in flight.
@@ -116,7 +103,7 @@ namespace Telvefen.Tests
 		{
 			object pd = run.Instance("Telvefen.CPlayData");
 			object id = run.Call(item, "GetItemId");
-			object type = Field(run.Call(item, "GetDB"), "m_ItemType");
+			object type = GameRun.Field(run.Call(item, "GetDB"), "m_ItemType");
 			if (type.ToString() == "EXPEND")
 			{
 				return (int)run.Call(pd, "GetItemHaveNum", id) > (id.ToString() == "Expend_Herb" ? 2 : 5);
@@ -157,7 +144,7 @@ namespace Telvefen.Tests
 			bullets.Sort();
 			Assert.Equal(new[] { "BULLET_FIRE_BALL_2", "BULLET_THUNDER_BLADE_2_CN" }, bullets.ToArray());
 			// 10 MP per cast, from the maximum of G2 (recovery waits while a gauge reloads).
-			Assert.Equal(230, (int)(float)Field(psd, "m_Mp"));
+			Assert.Equal(230, (int)(float)GameRun.Field(psd, "m_Mp"));
 		}
 
 		[Fact]
@@ -169,7 +156,7 @@ namespace Telvefen.Tests
 			GameRun run = GameRun.Start(425, null, Menu(0));
 
 			object player = run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
-			object target = Field(player, "m_Target");
+			object target = GameRun.Field(player, "m_Target");
 			Assert.NotNull(target);
 			Assert.Equal("ENEMY_GENERATOR_S1A4", run.Call(target, "GetObjectId").ToString());
 		}
@@ -199,8 +186,8 @@ namespace Telvefen.Tests
 				Assert.Same(SpriteData(first, (int)SpriteDataId.LimitTime_0 + digits[i]), Shown(first, result, "Spr_ClearTime_Value" + (i + 1)));
 			}
 			Assert.Same(SpriteData(first, (int)SpriteDataId.Result_Rank_S + (int)Enum.Parse(typeof(ResultRank), rank)), Shown(first, result, "Spr_Rank_Rank"));
-			Assert.True((bool)Field(result, "m_bAddItem"));
-			Assert.True(Holds(first, Field(result, "m_RewardItemData")));
+			Assert.True((bool)GameRun.Field(result, "m_bAddItem"));
+			Assert.True(Holds(first, GameRun.Field(result, "m_RewardItemData")));
 			Assert.Equal(MenuTime(time), MenuText(first, stage));
 			byte[] file = File.ReadAllBytes(Path.Combine(first.DataDir, "FileDemo.svb"));
 			Assert.DoesNotContain("StageData", Encoding.UTF8.GetString(file));
@@ -222,14 +209,14 @@ namespace Telvefen.Tests
 		private static object DispObj(object screen, string name)
 		{
 			Type ids = screen.GetType().GetNestedType("DispObjId", BindingFlags.NonPublic);
-			return ((Array)Field(screen, "m_DispObj")).GetValue((int)Enum.Parse(ids, name));
+			return ((Array)GameRun.Field(screen, "m_DispObj")).GetValue((int)Enum.Parse(ids, name));
 		}
 
 		// The record time the menu shows for the stage.
 		private static object MenuText(GameRun run, int stage)
 		{
-			object menu = Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
-			return Field(Field(DispObj(menu, "Font_Time_Item" + stage), "m_Font"), "m_Str");
+			object menu = GameRun.Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
+			return GameRun.Field(GameRun.Field(DispObj(menu, "Font_Time_Item" + stage), "m_Font"), "m_Str");
 		}
 
 		// The sprite record a display object shows, and the record of a sprite id.
@@ -255,10 +242,10 @@ namespace Telvefen.Tests
 			object mw = waiting.Instance("Telvefen.CMessageWindow");
 			Assert.True((bool)waiting.Call(mw, "IsWait"));
 			var texts = new List<object>();
-			foreach (object d in (Array)Field(mw, "m_DispObj"))
+			foreach (object d in (Array)GameRun.Field(mw, "m_DispObj"))
 			{
-				object font = d == null ? null : Field(d, "m_Font");
-				texts.Add(font == null ? null : Field(font, "m_Str"));
+				object font = d == null ? null : GameRun.Field(d, "m_Font");
+				texts.Add(font == null ? null : GameRun.Field(font, "m_Str"));
 			}
 			Assert.Contains("Event_S1A4_001_Emil", texts);
 			object om = waiting.Instance("Telvefen.CObjectMan");

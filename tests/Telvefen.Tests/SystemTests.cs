@@ -27,25 +27,11 @@ namespace Telvefen.Tests
 			return dir;
 		}
 
-		// A private field of an object of the run.
-		private static object Field(object o, string name)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (f != null)
-				{
-					return f.GetValue(o);
-				}
-			}
-			throw new ArgumentException("no field " + name);
-		}
-
 		// What the menu shows for stage n (1..3): the time text and the sprite of the rank.
 		private static (string time, SpriteDataId rank) MenuRecord(GameRun run, int n)
 		{
-			object task = Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
-			Array disp = (Array)Field(task, "m_DispObj");
+			object task = GameRun.Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
+			Array disp = (Array)GameRun.Field(task, "m_DispObj");
 			Type ids = run.Type("Telvefen.CTask_EventSelect+DispObjId");
 			object font = run.Call(disp.GetValue((int)Enum.Parse(ids, "Font_Time_Item" + n)), "GetFont");
 			object sprite = run.Call(disp.GetValue((int)Enum.Parse(ids, "Spr_Rank_Itemd" + n)), "GetSprite");
@@ -66,18 +52,18 @@ namespace Telvefen.Tests
 		private static List<(string id, float volume, float resVolume, bool playing, bool loop)> Players(GameRun run)
 		{
 			var list = new List<(string, float, float, bool, bool)>();
-			foreach (object p in (Array)Field(run.Static("Telvefen.Lib.CSoundMan", "GetInstance"), "m_SndPly"))
+			foreach (object p in (Array)GameRun.Field(run.Static("Telvefen.Lib.CSoundMan", "GetInstance"), "m_SndPly"))
 			{
-				object res = Field(p, "m_SndRes");
+				object res = GameRun.Field(p, "m_SndRes");
 				if (res == null)
 				{
 					continue;
 				}
-				object src = Field(p, "m_AudioSource");
+				object src = GameRun.Field(p, "m_AudioSource");
 				bool bgm = run.Call(res, "GetSoundType").ToString() == "Bgm";
-				Assert.NotNull(Field(src, "clip"));
-				list.Add((run.Call(res, bgm ? "GetBgmId" : "GetSeId").ToString(), (float)Field(src, "volume"), (float)run.Call(res, "GetVolume"),
-					(bool)src.GetType().GetProperty("isPlaying").GetValue(src), (bool)Field(src, "loop")));
+				Assert.NotNull(GameRun.Field(src, "clip"));
+				list.Add((run.Call(res, bgm ? "GetBgmId" : "GetSeId").ToString(), (float)GameRun.Field(src, "volume"), (float)run.Call(res, "GetVolume"),
+					(bool)src.GetType().GetProperty("isPlaying").GetValue(src), (bool)GameRun.Field(src, "loop")));
 			}
 			return list;
 		}
@@ -112,7 +98,7 @@ namespace Telvefen.Tests
 			object sm = held.Instance("Telvefen.CSequenceMan");
 			Assert.Equal("Boot", held.Call(sm, "GgetSequenceId").ToString());
 			Assert.True((bool)held.Call(sm, "IsSystemAlert"));
-			Array disp = (Array)Field(held.Static("Telvefen.CMessageWindow", "GetInstance"), "m_DispObj");
+			Array disp = (Array)GameRun.Field(held.Static("Telvefen.CMessageWindow", "GetInstance"), "m_DispObj");
 			object font = held.Call(disp.GetValue((int)CMessageWindow.DispObjId.Font_Alert), "GetFont");
 			string text = (string)held.Static("Telvefen.CDBParam", "GetText", TextId.LoadError_);
 			Assert.Equal(string.Format(text, "Broken"), held.Call(font, "GetText"));
@@ -139,10 +125,10 @@ namespace Telvefen.Tests
 			object sys = run.Static("Telvefen.Lib.CSystem", "GetInstance");
 			Assert.False((bool)run.Call(sys, "IsApplicationPause"));
 			Assert.False((bool)run.Call(sys, "IsGamePause"));
-			object task = Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
+			object task = GameRun.Field(run.Instance("Telvefen.CSequenceMan"), "m_Task");
 			Assert.Equal("CTask_EventSelect", task.GetType().Name);
-			Assert.Equal("Menu", Field(task, "m_State").ToString());
-			Assert.Equal("Item2", Field(task, "m_Cursor").ToString());
+			Assert.Equal("Menu", GameRun.Field(task, "m_State").ToString());
+			Assert.Equal("Item2", GameRun.Field(task, "m_Cursor").ToString());
 		}
 
 		[Fact]
