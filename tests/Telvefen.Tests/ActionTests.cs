@@ -20,17 +20,6 @@ namespace Telvefen.Tests
 	{
 		private const int A = 418;
 
-		private static List<string> Menu(int stage)
-		{
-			var lines = new List<string>();
-			for (int i = 1; i < stage; i++)
-			{
-				lines.Add((200 + 20 * (i - 1)) + " key DownArrow");
-			}
-			lines.Add("240 key Return");
-			return lines;
-		}
-
 		private static object Player(GameRun run)
 		{
 			return run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
@@ -91,7 +80,7 @@ namespace Telvefen.Tests
 		public void Dash_StartsAfterOneSecondOfMovement()
 		{
 			// Walking left from x 304: one unit a frame; after 60 frames the dash adds half.
-			string[] input = Menu(1).Concat("430 hold LeftArrow 100");
+			string[] input = Keys.Menu(1).Concat("430 hold LeftArrow 100");
 			GameRun walking = GameRun.Start(485, null, input);
 			Assert.False((bool)GameRun.Field(Player(walking), "m_bDash"));
 			Assert.InRange(PlayerX(walking), 304f - 56f, 304f - 54f);
@@ -112,7 +101,7 @@ namespace Telvefen.Tests
 		// above the start, steps up to its item and walks on to the portal.
 		private static IEnumerable<string> Breakables(int a, bool full, bool square = false)
 		{
-			for (int i = 0; i < 4; i++) yield return (a + 12 + 30 * i) + " key Z";
+			foreach (string s in Keys.Shots(a + 12, 4)) yield return s;
 			yield return (a + 130) + " hold DownArrow 80";
 			yield return (a + 215) + " hold LeftArrow 50";
 			yield return (a + 270) + " hold RightArrow 100";
@@ -129,10 +118,10 @@ namespace Telvefen.Tests
 				a += 330;
 			}
 			yield return (a + 350) + " key RightArrow";
-			for (int i = 0; i < 9; i++) yield return (a + 370 + 30 * i) + " key Z";
+			foreach (string s in Keys.Shots(a + 370, 9)) yield return s;
 			yield return (a + 640) + " hold DownArrow 32";
 			yield return (a + 680) + " key RightArrow";
-			for (int i = 0; i < 9; i++) yield return (a + 700 + 30 * i) + " key Z";
+			foreach (string s in Keys.Shots(a + 700, 9)) yield return s;
 			yield return (a + 970) + " hold RightArrow 240";
 			if (full)
 			{
@@ -151,7 +140,7 @@ namespace Telvefen.Tests
 			// to one hit and drop a small mana each (100, times the globe's mana rate), which
 			// raises the grade; the chest drops an item of the map's drop table, which goes into
 			// the inventory while the item-get window shows its name.
-			var input = Menu(2);
+			var input = Keys.Menu(2);
 			input.AddRange(Breakables(A, true));
 			GameRun run = GameRun.Start(A + 200 + 1600, null, input.ToArray());
 
@@ -194,7 +183,7 @@ namespace Telvefen.Tests
 			// on each refill of its gauge (twice), Z once, X held 40 frames fires at charge level 1.
 			// Ten MP a cast, from the full MP of G4.
 			const int A2 = 2653;
-			var input = Menu(2);
+			var input = Keys.Menu(2);
 			input.AddRange(Breakables(A, true));
 			input.AddRange(Breakables(A2, false, true));
 			const int C = A2 + 530 + 1230;
@@ -231,7 +220,7 @@ namespace Telvefen.Tests
 			// S1A4: three G1 casts take MP to 170; S uses one of the five herbs (three of a new
 			// game, two of the loadout; HP and MP 50): MP back to full at once (regeneration waits
 			// for the gauges), a blue 50, the herb's effect, and the guidance counts four left.
-			GameRun run = GameRun.Start(505, null, Menu(1).Concat("430 key Z", "460 key Z", "490 key Z", "500 key S"));
+			GameRun run = GameRun.Start(505, null, Keys.Menu(1).Concat("430 key Z", "460 key Z", "490 key Z", "500 key S"));
 
 			Assert.DoesNotContain("exception", run.Output);
 			object pd = run.Instance("Telvefen.CPlayData");
@@ -248,13 +237,13 @@ namespace Telvefen.Tests
 		{
 			// S1A4: the player starts locked on the generator straight ahead (StageTests); A drops
 			// the target and turns lock-on off, as the guidance shows; A again takes it back.
-			GameRun off = GameRun.Start(440, null, Menu(1).Concat("430 key A"));
+			GameRun off = GameRun.Start(440, null, Keys.Menu(1).Concat("430 key A"));
 			Assert.DoesNotContain("exception", off.Output);
 			Assert.False((bool)GameRun.Field(off.Instance("Telvefen.CPlayData"), "m_bEnableAutoLockOn"));
 			Assert.Null(GameRun.Field(Player(off), "m_Target"));
 			Assert.Same(SpriteData(off, SpriteDataId.Btn_AutoLockOn_Text_Off), Guidance(off, "Btn_AutoLockOn_Text"));
 
-			GameRun on = GameRun.Start(470, null, Menu(1).Concat("430 key A", "460 key A"));
+			GameRun on = GameRun.Start(470, null, Keys.Menu(1).Concat("430 key A", "460 key A"));
 			Assert.True((bool)GameRun.Field(on.Instance("Telvefen.CPlayData"), "m_bEnableAutoLockOn"));
 			Assert.Equal("ENEMY_GENERATOR_S1A4", on.Call(GameRun.Field(Player(on), "m_Target"), "GetObjectId").ToString());
 			Assert.Same(SpriteData(on, SpriteDataId.Btn_AutoLockOn_Text_On), Guidance(on, "Btn_AutoLockOn_Text"));
@@ -267,7 +256,7 @@ namespace Telvefen.Tests
 			// is the G1 button of the touch layout (a circle of 74 there), but falls on the G2 and
 			// G4 buttons of the pad layout, refused at G1. Q switches to touch: the click casts;
 			// Q again switches back to pad: the same click casts nothing.
-			GameRun run = GameRun.Start(510, null, Menu(1).Concat("430 key Q", "460 click 864 96", "480 key Q", "500 click 864 96"));
+			GameRun run = GameRun.Start(510, null, Keys.Menu(1).Concat("430 key Q", "460 click 864 96", "480 key Q", "500 click 864 96"));
 
 			Assert.DoesNotContain("exception", run.Output);
 			Assert.Equal("Pad", run.Call(run.Instance("Telvefen.CConfigData"), "GetOperateType").ToString());
@@ -281,7 +270,7 @@ namespace Telvefen.Tests
 			// S1A4: one G1 hit on the generator (the damage varies): that number in white and
 			// the hit effect; the guidance shows the time left of the stage's
 			// 60 s in whole seconds (01:00) and the money (0).
-			GameRun run = GameRun.Start(460, null, Menu(1).Concat("430 key Z"));
+			GameRun run = GameRun.Start(460, null, Keys.Menu(1).Concat("430 key Z"));
 
 			Assert.DoesNotContain("exception", run.Output);
 			object generator = run.Call(run.Instance("Telvefen.CObjectMan"), "GetObjectFromIndex", ObjectType.Generator, 0);
@@ -308,7 +297,7 @@ namespace Telvefen.Tests
 			// and the menu opens (which restores the player's HP). The slime's path is random: it
 			// has killed within 3100 frames in every trial, the run leaves more than twice that;
 			// the stage's 960 s are far from run out.
-			GameRun run = GameRun.Start(7200, null, Menu(3).ToArray());
+			GameRun run = GameRun.Start(7200, null, Keys.Menu(3).ToArray());
 
 			Assert.DoesNotContain("exception", run.Output);
 			Assert.Equal("EventSelect", Sequence(run));
@@ -325,14 +314,14 @@ namespace Telvefen.Tests
 			// runs out at frame 4018; the failed result is up at 4333. Return 1.1 s later does
 			// nothing; Return after 2 s ends it and the menu opens.
 			string[] shots = { "430 key Z", "460 key Z", "490 key Z", "520 key Z" };
-			GameRun early = GameRun.Start(4450, null, Menu(1).Concat(shots).Concat("4400 key Return"));
+			GameRun early = GameRun.Start(4450, null, Keys.Menu(1).Concat(shots).Concat("4400 key Return"));
 			Assert.DoesNotContain("exception", early.Output);
 			Assert.Equal("MainGame", Sequence(early));
 			Assert.False((bool)early.Call(early.Instance("Telvefen.CDispResult"), "IsEnd"));
 			Assert.Equal(0f, (float)early.Call(early.Instance("Telvefen.CPlayData"), "GetRestTime"));
 			Assert.Equal(200f, (float)GameRun.Field(Status(early), "m_Hp"));
 
-			GameRun skipped = GameRun.Start(4560, null, Menu(1).Concat(shots).Concat("4400 key Return", "4460 key Return"));
+			GameRun skipped = GameRun.Start(4560, null, Keys.Menu(1).Concat(shots).Concat("4400 key Return", "4460 key Return"));
 			Assert.Equal("EventSelect", Sequence(skipped));
 			Assert.Equal("RankC", skipped.Call(skipped.Instance("Telvefen.CPlayData"), "GetResultRank", StageId.S1A4, DifficultyType.Normal).ToString());
 		}
@@ -343,7 +332,7 @@ namespace Telvefen.Tests
 			// S1A4: W opens the pause menu; LeftArrow held meanwhile moves nothing; W closes it;
 			// Escape opens it again and Return (the cursor starts on Resume) closes it. Play time
 			// counts only while the menu is closed: 74 of the 231 frames.
-			GameRun resumed = GameRun.Start(650, null, Menu(1).Concat("450 key W", "460 hold LeftArrow 60", "540 key W", "580 key Escape", "620 key Return"));
+			GameRun resumed = GameRun.Start(650, null, Keys.Menu(1).Concat("450 key W", "460 hold LeftArrow 60", "540 key W", "580 key Escape", "620 key Return"));
 			Assert.DoesNotContain("exception", resumed.Output);
 			object menu = GameRun.Field(FindTask(resumed), "m_PauseMenu");
 			Assert.True((bool)resumed.Call(menu, "IsEnd"));
@@ -353,7 +342,7 @@ namespace Telvefen.Tests
 
 			// Down, Return: Abort fades out, saves the record file (on a worker thread, which the
 			// test waits for) and opens the menu.
-			GameRun aborted = GameRun.Start(600, null, Menu(1).Concat("450 key W", "480 key DownArrow", "500 key Return"));
+			GameRun aborted = GameRun.Start(600, null, Keys.Menu(1).Concat("450 key W", "480 key DownArrow", "500 key Return"));
 			Assert.Equal("EventSelect", Sequence(aborted));
 			aborted.Call(aborted.Instance("Telvefen.CSaveData"), "Wait");
 			Assert.True(new FileInfo(Path.Combine(aborted.DataDir, "FileDemo.svb")).Length > 0);

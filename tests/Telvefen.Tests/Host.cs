@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -183,6 +184,32 @@ namespace Telvefen.Tests
 					return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
 				}
 				return null;
+			}
+		}
+	}
+
+	/// <summary>Input script lines that the stage tests share.</summary>
+	internal static class Keys
+	{
+		// From the start: stage 1, 2 or 3 of the menu (Down once per stage past the first, then
+		// Return).
+		public static List<string> Menu(int stage)
+		{
+			var lines = new List<string>();
+			for (int i = 1; i < stage; i++)
+			{
+				lines.Add((200 + 20 * (i - 1)) + " key DownArrow");
+			}
+			lines.Add("240 key Return");
+			return lines;
+		}
+
+		// Presses of the key half a second apart, from the given frame.
+		public static IEnumerable<string> Shots(int from, int count, string key = "Z")
+		{
+			for (int i = 0; i < count; i++)
+			{
+				yield return (from + 30 * i) + " key " + key;
 			}
 		}
 	}

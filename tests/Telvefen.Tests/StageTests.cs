@@ -19,37 +19,18 @@ namespace Telvefen.Tests
 	/// </summary>
 	public class StageTests
 	{
-		// Menu keys, then per map: shots down at the generator and the walk to the portal.
-		private static string[] Menu(int downs)
-		{
-			var lines = new List<string>();
-			for (int i = 0; i < downs; i++)
-			{
-				lines.Add((200 + 20 * i) + " key DownArrow");
-			}
-			lines.Add("240 key Return");
-			return lines.ToArray();
-		}
-
-		private static IEnumerable<string> Shots(int from, int count, string key = "Z")
-		{
-			for (int i = 0; i < count; i++)
-			{
-				yield return (from + 30 * i) + " key " + key;
-			}
-		}
-
+		// Per map: shots down at the generator and the walk to the portal.
 		// a = the frame the map's Action begins.
 		private static IEnumerable<string> Plain(int a)
 		{
-			foreach (string s in Shots(a + 12, 4)) yield return s;
+			foreach (string s in Keys.Shots(a + 12, 4)) yield return s;
 			yield return (a + 132) + " hold LeftArrow 80";
 		}
 
 		// Shots, then right onto the warp point, and from its exit right to the portal.
 		private static IEnumerable<string> Warp(int a)
 		{
-			foreach (string s in Shots(a + 12, 4)) yield return s;
+			foreach (string s in Keys.Shots(a + 12, 4)) yield return s;
 			yield return (a + 132) + " hold RightArrow 84";
 			yield return (a + 326) + " hold RightArrow 80";
 		}
@@ -58,10 +39,10 @@ namespace Telvefen.Tests
 		private static IEnumerable<string> Boss(int a)
 		{
 			yield return (a - 43) + " key W";
-			foreach (string s in Shots(a + 12, 10)) yield return s;
+			foreach (string s in Keys.Shots(a + 12, 10)) yield return s;
 		}
 
-		private static string[] Script(string[] menu, params IEnumerable<string>[] maps)
+		private static string[] Script(List<string> menu, params IEnumerable<string>[] maps)
 		{
 			var lines = new List<string>(menu);
 			foreach (IEnumerable<string> m in maps)
@@ -71,9 +52,9 @@ namespace Telvefen.Tests
 			return lines.ToArray();
 		}
 
-		private static readonly string[] Stage1 = Script(Menu(0), Plain(418), Plain(1012), Boss(1707));
-		private static readonly string[] Stage2 = Script(Menu(1), Plain(418), Plain(1012), Boss(1707));
-		private static readonly string[] Stage3 = Script(Menu(2), Warp(418), Plain(1205), Warp(1799), Boss(2686));
+		private static readonly string[] Stage1 = Script(Keys.Menu(1), Plain(418), Plain(1012), Boss(1707));
+		private static readonly string[] Stage2 = Script(Keys.Menu(2), Plain(418), Plain(1012), Boss(1707));
+		private static readonly string[] Stage3 = Script(Keys.Menu(3), Warp(418), Plain(1205), Warp(1799), Boss(2686));
 
 		private static float X(object vector3)
 		{
@@ -127,7 +108,7 @@ namespace Telvefen.Tests
 			// portals. The three phase bonuses (rank S: two large mana each) raise the grade to
 			// G2 on P4, where the player walks left and casts X (G2) and Z (G1); C and V (G3,
 			// G4) are refused at grade G2.
-			var input = new List<string>(Script(Menu(2), Warp(418), Plain(1205), Warp(1799)));
+			var input = new List<string>(Script(Keys.Menu(3), Warp(418), Plain(1205), Warp(1799)));
 			input.AddRange(new[] { "2643 key W", "2755 hold LeftArrow 10", "2770 key X", "2785 key Z", "2790 key C", "2795 key V" });
 			GameRun run = GameRun.Start(2800, null, input.ToArray());
 
@@ -153,7 +134,7 @@ namespace Telvefen.Tests
 			// On S1A4P1 the player faces down at the start and the generator is two chips below:
 			// exactly ahead, inside the lock-on cone (CObject_Player.UpdateTargetLock). The angle
 			// between two parallel vectors is 0, not "no angle" (Lib/Math.cs GetVectorAngleRad).
-			GameRun run = GameRun.Start(425, null, Menu(0));
+			GameRun run = GameRun.Start(425, null, Keys.Menu(1).ToArray());
 
 			object player = run.Call(run.Instance("Telvefen.CObjectMan"), "GetPlayer");
 			object target = GameRun.Field(player, "m_Target");
@@ -234,7 +215,7 @@ namespace Telvefen.Tests
 		public void BossEvent_RunsInTheMessageWindow_AndWSkipsIt()
 		{
 			// S1A4P3: the boss script adds the boss and waits in the message window for Decide.
-			string[] toBoss = Script(Menu(0), Plain(418), Plain(1012));
+			string[] toBoss = Script(Keys.Menu(1), Plain(418), Plain(1012));
 			GameRun waiting = GameRun.Start(1700, null, toBoss);
 
 			Assert.DoesNotContain("exception", waiting.Output);
