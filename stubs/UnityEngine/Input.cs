@@ -56,11 +56,6 @@ namespace UnityEngine
 			return s_Axes.TryGetValue(axisName, out v) ? v : 0.0f;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return s_Held.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return s_Held.Contains(key) && !s_Prev.Contains(key);
