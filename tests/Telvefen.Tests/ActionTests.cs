@@ -8,9 +8,9 @@ using Xunit;
 namespace Telvefen.Tests
 {
 	/// <summary>
-	/// What the player does in a stage (jobs.md 4), failing a stage (6) and the pause menu (7),
+	/// What the player does in a stage, failing a stage and the pause menu,
 	/// each a run of the host program from the menu with an input script, from a fresh data folder.
-	/// Maps (src/Resources, /work/gen/NOTES.md): the player starts facing down with the generator
+	/// Maps (src/Resources): the player starts facing down with the generator
 	/// two chips below; on S2A4P1 and P2 a chest is two chips above the start and a pot and 17
 	/// barrels fill the start's row and the row below, from the chip right of it to the wall.
 	/// Each map's Action begins at a fixed frame (418 on the first map); the generator dies to

@@ -10,8 +10,8 @@ namespace Telvefen.Tests
 {
 	/// <summary>
 	/// The three stages of the menu, played through the host program from a fresh data folder:
-	/// playing (jobs.md 4), clearing with the record saved (5) and the boss event scripts (8).
-	/// Maps (src/Resources, /work/gen/NOTES.md): the generator is two chips below the start, in
+	/// playing, clearing with the record saved and the boss event scripts.
+	/// Maps (src/Resources): the generator is two chips below the start, in
 	/// the line of fire, and dies in three hits before it spawns anything; the portal is three
 	/// chips left of the start (on warp maps, right of the warp exit; on boss maps, next to the
 	/// start). Loading and appearing take a fixed time, so each map's Action state begins at a
