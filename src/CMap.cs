@@ -638,11 +638,12 @@ using Telvefen.Lib;
 
 		public int					CreateIndexTable( CMapData.CHeader header, Vector3 pos, int idx_x_begin, int idx_y_begin, int idx_x_end, int idx_y_end, uint colChkBit )
 		{
-			int				maxNum = ( idx_x_end - idx_x_begin ) + ( idx_y_end - idx_y_begin );
+			int				maxNum = Mathf.Min( ( idx_x_end - idx_x_begin + 1 ) * ( idx_y_end - idx_y_begin + 1 ), s_IndexTable.Length );
 			int				idx;
 			int				idxAssign;
 			float			dist, evalDist;
 			float			evalLast = 0.0f;
+			int				idxLast = -1;
 			uint			colBit;
 			Vector2			tmpVec = s_Work_Vector2_1;
 			MapTileType		type;
@@ -685,7 +686,7 @@ using Telvefen.Lib;
 							tmpVec.y = pos.y - (m_ColBox[idx].y + (m_ColBox[idx].h * 0.5f));
 							dist	 = tmpVec.sqrMagnitude;
 
-							if ( dist < evalDist && dist > evalLast )
+							if ( ( dist < evalDist || ( dist == evalDist && idx < idxAssign ) ) && ( dist > evalLast || ( dist == evalLast && idx > idxLast ) ) )
 							{
 								idxAssign = idx;
 								evalDist = dist;
@@ -700,6 +701,7 @@ using Telvefen.Lib;
 					count++;
 
 					evalLast = evalDist;
+					idxLast = idxAssign;
 				}
 			}
 
