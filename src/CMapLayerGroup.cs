@@ -27,9 +27,9 @@ public class CMapLayerGroup {
 
 	
 	public void OnInit( SpriteListId slId, CDBMapData db_map, CDBMapData.CLayerData ld , CMapData md , CMapTexData mtd ) {
-		// Scrolling turns on only when both scroll values are non-zero; a scroll along one axis
-		// only stays disabled.
-		if (ld.m_ScrollValueX != 0 && ld.m_ScrollValueY != 0) {
+		// Scrolling turns on when either scroll value is non-zero; a scroll along one axis
+		// only is enabled too.
+		if (ld.m_ScrollValueX != 0 || ld.m_ScrollValueY != 0) {
 			m_ScrollValueX = ld.m_ScrollValueX;
 			m_ScrollValueY = ld.m_ScrollValueY;
 			m_PosShiftX = 0;
@@ -139,9 +139,9 @@ public class CMapLayerGroup {
 					continue;
 				}
 
-				// The bounds come from layer A's flag grid, and numA is used before it is checked
-				// for >= 0.
-				if( cntH < m_md.m_LayerData[ numA ].m_bRender.GetLength( 0 ) && cntW < m_md.m_LayerData[ numA ].m_bRender.GetLength( 1 ) ){
+				// The bounds come from layer A's flag grid, and numA is checked for >= 0 before
+				// it is used.
+				if( numA >= 0 && cntH < m_md.m_LayerData[ numA ].m_bRender.GetLength( 0 ) && cntW < m_md.m_LayerData[ numA ].m_bRender.GetLength( 1 ) ){
 					if( numA >= 0 && m_md.m_LayerData[ numA ].m_bRender[ cntH, cntW ] ||
 						numB >= 0 && m_md.m_LayerData[ numB ].m_bRender[ cntH, cntW ] ||
 						numC >= 0 && m_md.m_LayerData[ numC ].m_bRender[ cntH, cntW ] ) {
