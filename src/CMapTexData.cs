@@ -37,6 +37,7 @@ public class CMapTexData {
 			m_TileData[ cnt ].m_TexV = ( cnt / tileNumH ) * 64;
 		}
 
+		m_TileDataNum = 0;
 		m_bInit = true;
 	}
 
