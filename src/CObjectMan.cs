@@ -1470,7 +1470,7 @@ namespace Telvefen
 					pos_prev.y = pos_cur.y - dir_move.y;
 				}
 
-				col_size = (data.m_ColMapW > data.m_ColMapH ? data.m_ColMapH : data.m_ColMapH);
+				col_size = (data.m_ColMapW > data.m_ColMapH ? data.m_ColMapW : data.m_ColMapH);
 				col_size *= data.m_BaseScale * 0.5f;
 
 				// Swept test from the previous to the current position catches fast objects that
