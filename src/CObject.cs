@@ -2733,6 +2733,11 @@ CObject : CReferenceCounter
 		if( pOM != null )
 		{
 			pObj = (CObject_Bullet)( pOM.AddObject( ObjectType.Bullet, obj_id, 1000, delay ));
+			// An empty bullet pool gives null, which the callers check for.
+			if( pObj == null )
+			{
+				return null;
+			}
 			pObj.SetPos( x, y, z );
 			pObj.SetObjectForce( GetObjectForce() );
 			pObj.SetObjectSubType( sub_type );

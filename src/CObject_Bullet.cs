@@ -317,11 +317,13 @@ namespace Telvefen {
 			case ObjectId.BULLET_THUNDER_SHOCK_2:
 			case ObjectId.BULLET_THUNDER_SHOCK_3:
 				m_Effect = CObjectMan.GetInstance().AddEffect(EffectId.ThunderBall, 1000, 0.0f);
-				// This branch does not check m_Effect for null before using it.
-				m_Effect.SetPos(m_Pos);
-				m_Effect.SetPosOffset(m_PosOffset.x, m_PosOffset.y, m_PosOffset.z);
-				m_Effect.SetScale(m_ObjData.m_BaseScale * 1.25f);
-				m_Effect.Reference(this);
+				// The effect is used only when one was created.
+				if(m_Effect != null) {
+					m_Effect.SetPos(m_Pos);
+					m_Effect.SetPosOffset(m_PosOffset.x, m_PosOffset.y, m_PosOffset.z);
+					m_Effect.SetScale(m_ObjData.m_BaseScale * 1.25f);
+					m_Effect.Reference(this);
+				}
 				// A volume of 0.4 every 0.4 s with a count of -1 means the spark sound repeats for
 				// as long as the bullet lives.
 				SetSeParam(SeId.Spark, 0.4f, 0.4f, -1);
@@ -667,10 +669,12 @@ namespace Telvefen {
 
 			case ObjectId.BULLET_DEMON_ELECTRIC_RAY_BALL:
 				m_Effect = CObjectMan.GetInstance().AddEffect(EffectId.ThunderBall, 1000, 0.0f);
-				// Like the thunder shock ball, this uses the effect without a null check.
-				m_Effect.SetPos(m_Pos);
-				m_Effect.SetScale(m_ObjData.m_BaseScale, m_ObjData.m_BaseScale);
-				m_Effect.Reference(this);
+				// Like the thunder shock ball, the effect is used only when one was created.
+				if(m_Effect != null) {
+					m_Effect.SetPos(m_Pos);
+					m_Effect.SetScale(m_ObjData.m_BaseScale, m_ObjData.m_BaseScale);
+					m_Effect.Reference(this);
+				}
 				break;
 
 			case ObjectId.BULLET_DEMON_THUNDER_STORM_LIGHTNING:
@@ -1159,15 +1163,19 @@ namespace Telvefen {
 
 							// 土壁ボス（炎）
 							if (m_ObjectId == ObjectId.BULLET_GOLEM_EARTH_WALL_BOSS_FIRE) {
-								// The gas bullet's return value is used without a null check.
+								// The gas bullet is set up only when it was created.
 								CObject_Bullet bullet = CreateBullet_Simple(ObjectId.BULLET_GOLEM_EARTH_WALL_BOSS_FIRE_GAS, m_Pos.x, m_Pos.y, m_Pos.z, GetObjectSubType());
-								bullet.SetObjectForce(GetObjectForce());
+								if (bullet != null) {
+									bullet.SetObjectForce(GetObjectForce());
+								}
 							}
 
 							// 土壁ボス（毒）
 							if (m_ObjectId == ObjectId.BULLET_GOLEM_EARTH_WALL_BOSS_POISON) {
 								CObject_Bullet bullet = CreateBullet_Simple(ObjectId.BULLET_GOLEM_EARTH_WALL_BOSS_POISON_GAS, m_Pos.x, m_Pos.y, m_Pos.z, GetObjectSubType());
-								bullet.SetObjectForce(GetObjectForce());
+								if (bullet != null) {
+									bullet.SetObjectForce(GetObjectForce());
+								}
 							}
 
 
@@ -2158,8 +2166,8 @@ namespace Telvefen {
 							objGround = ObjectId.BULLET_DEMON_HELL_FIRE_GROUND_2ND;
 							break;
 						case ObjectId.BULLET_DEMON_HELL_FIRE_SP_1ST: 
-							objExp = ObjectId.BULLET_DEMON_HELL_FIRE_EXPLODE_SP_2ND;
-							objGround = ObjectId.BULLET_DEMON_HELL_FIRE_GROUND_SP_2ND;
+							objExp = ObjectId.BULLET_DEMON_HELL_FIRE_EXPLODE_SP_1ST;
+							objGround = ObjectId.BULLET_DEMON_HELL_FIRE_GROUND_SP_1ST;
 							break;
 						case ObjectId.BULLET_DEMON_HELL_FIRE_SP_2ND: 
 							objExp = ObjectId.BULLET_DEMON_HELL_FIRE_EXPLODE_SP_2ND;
@@ -3141,7 +3149,7 @@ namespace Telvefen {
 						float freezeMinTm = 0.7f;
 						float freezeMaxTm = 2.0f;
 
-						m_ObjAtkData.SetAbnormalStatusData(AbnormalStatusType.Freeze, freezeMinTm * (idSub * 0.10f), freezeMaxTm, -1.0f);
+						m_ObjAtkData.SetAbnormalStatusData(AbnormalStatusType.Freeze, freezeMinTm + (idSub * 0.10f), freezeMaxTm, -1.0f);
 					}
 					break;
 
