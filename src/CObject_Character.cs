@@ -673,12 +673,12 @@ namespace Telvefen{
 			m_PosOffsetShake.x = 0.0f;
 			m_PosOffsetShake.y = 0.0f;
 			m_PosOffsetShake.z = 0.0f;
-			m_bShake = true;
+			m_bShake = false;
 		}
 
 		protected bool IsEndShake()
 		{
-			return m_bShake;
+			return !m_bShake;
 		}
 
 		// 被ダメージ受付可能か.
