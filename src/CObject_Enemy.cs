@@ -4107,7 +4107,6 @@ namespace Telvefen
 			case LogicState.MoveTarget:
 				{
 					m_MoveSpeedRate_Action = 0f;
-					m_MoveDistanceSqr = 0f;
 				}
 				break;
 			case LogicState.Attack:
@@ -4128,6 +4127,11 @@ namespace Telvefen
 			//変更後の開始処理
 			switch( state )
 			{
+			case LogicState.MoveTarget:
+				{
+					m_MoveDistanceSqr = 0f;
+				}
+				break;
 			case LogicState.Attack:
 				{
 					CAttackTableData atk_table;
@@ -4235,8 +4239,8 @@ namespace Telvefen
 			move_vec.x = m_PosPrev.x - m_Pos.x;
 			move_vec.y = m_PosPrev.y - m_Pos.y;
 			// Adds up the squared step of each frame while chasing. ChangeLogicState clears it
-			// when MoveTarget ends, and the give-up tests in each UpdateLogic_* read it right
-			// after that.
+			// when MoveTarget starts, and the give-up tests in each UpdateLogic_* read it after
+			// MoveTarget ends.
 			m_MoveDistanceSqr += move_vec.sqrMagnitude;
 
 			switch( m_LogicStatePhase )
@@ -5592,6 +5596,7 @@ namespace Telvefen
 
 					int fix_big_instant_num = ( bEasyOrNormal == true )? 3: 4;
 					float fix_big_instant_delay = 0.25f;
+					// Offsets from the player: each strike adds its target's position when it starts.
 					float posx = 0f;
 					float posy = 0f;
 
