@@ -78,6 +78,7 @@ public class CObject_Generator : CObject_Character {
 			m_GenObjData[i].m_RandomValue	= 0;
 		}
 		m_GenObjDataNum			= 0;
+		m_TotalRandomValue		= 0;
 
 
 		// Placeholder only; the first real delay is set near the end of OnInit once the boss flag
@@ -350,8 +351,7 @@ public class CObject_Generator : CObject_Character {
 		m_GenObjData[m_GenObjDataNum].m_RandomValue		= rnd_val;
 		m_GenObjDataNum++;
 
-		// m_TotalRandomValue is not reset in OnInit, so a reused object keeps adding to the
-		// previous total.
+		// m_TotalRandomValue is reset in OnInit together with the entries.
 		m_TotalRandomValue	+= rnd_val;
 	}
 
