@@ -1160,9 +1160,12 @@ public class CPlayData {
 
 	// プレイアクションデータを取得
 	public CPlayerActionData GetPlayerActionData(ActionType actType) {
-		// The array is indexed by ActionType, while every other access uses ActionGrade; this only
-		// lines up where the two enum values match.
-		return m_ActionData[(int)actType];
+		// The array is indexed by ActionGrade, so the grade holding this action type is looked up first.
+		ActionGrade grade = GetActionGradeFromActionType(actType);
+		if (grade != ActionGrade.Invalid) {
+			return m_ActionData[(int)grade];
+		}
+		return null;
 	}
 
 	// アクショングレードから指定スキルを使用できるフラグを取得
