@@ -1182,7 +1182,7 @@ namespace Telvefen
 							if (objSub != ObjectSubType.Invalid)
 							{
 								CObject oObj = objMan.GetObjectFromObjectSubType(objType, objSub, 0);
-								if (oObj != null)
+								if (oObj != null && oEff != null)
 								{
 									// Only objects that use index 0 are attached.
 									oEff.SetRideObject(oObj);
