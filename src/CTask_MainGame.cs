@@ -1507,7 +1507,15 @@ namespace Telvefen {
 					m_Timer -= CSystem.GetInstance().GetFrameTime();
 					if(m_Timer <= 0f) {
 						CPlayData.GetInstance().SetGamePause(false);
-						ChangeState(State.End);
+						if(m_UnlockStageId != StageId.Invalid) {
+							ChangeState(State.UnlockStage);
+						} else if(m_UnlockHardMode != StageId.Invalid) {
+							ChangeState(State.UnlockHardMode);
+						} else if(m_bAddShopLineup) {
+							ChangeState(State.AddShopLineup);
+						} else {
+							ChangeState(State.End);
+						}
 					}
 				}
 				break;
