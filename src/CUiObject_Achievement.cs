@@ -185,9 +185,9 @@ namespace Telvefen
 			switch( state )
 			{
 				case AchievementState.Lock:
-					// A locked row shows the secret reward text in place of the item name, inside
-					// the same reward format string.
-					strReward = string.Format( CDBParam.GetText( TextId.Achievement_RewardString ), CDBParam.GetText( TextId.Achievement_SecretRewardItem ) );
+					// A locked row shows the reward item name too, inside the same reward format
+					// string.
+					strReward = string.Format( CDBParam.GetText( TextId.Achievement_RewardString ), m_RewardItemData.GetItemName() );
 					colorReward = LibDef.COLOR_LIGHT_GRAY;
 					break;
 				case AchievementState.Unlock:
