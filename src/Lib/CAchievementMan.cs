@@ -34,8 +34,8 @@ public class CAchievementMan {
 	// コンストラクタ
 	public CAchievementMan() {
 
-		// The queue holds at most 7 requests. RequestUnlock does not check this limit, so more
-		// pending requests than that overrun the array.
+		// The queue starts with room for 7 requests. RequestUnlock grows the array when more
+		// requests are pending than that.
 		m_RequestUnlockArray = new AchievementId[ 7 ];
 		for( int i = 0; i < m_RequestUnlockArray.Length; i++ ){
 			m_RequestUnlockArray[ i ] = AchievementId.Invalid;
@@ -179,6 +179,9 @@ public class CAchievementMan {
 		}
 
 		// 待ち行列に押し込む
+		if( m_RequestUnlockNum >= m_RequestUnlockArray.Length ) {
+			Array.Resize( ref m_RequestUnlockArray, m_RequestUnlockArray.Length * 2 );
+		}
 		for( int i = 0; i < m_RequestUnlockNum; i++ ) {
 			// Entries are shifted up by one from the top down, so nothing is overwritten before it
 			// has been copied.
