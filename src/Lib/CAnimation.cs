@@ -415,7 +415,7 @@ namespace Telvefen.Lib
 				}
 				m_Spr.SetFromDBSpriteData( s_data );
 			}
-			m_Spr.SetVisible( (sdId == SpriteDataId.Invalid) ? false : true );
+			if( m_Spr != null ) m_Spr.SetVisible( (sdId == SpriteDataId.Invalid) ? false : true );
 
 			m_SpriteDataId	= sdId;
 		}
