@@ -62,8 +62,7 @@ namespace Telvefen.Lib
         case AccessType.BinaryRead:{
             if(System.IO.File.Exists(filename)) {
               m_Stream = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-              // Only BinaryRead sets m_Size, so GetSize returns whatever was there before after a
-              // text open.
+              // Only the read modes set m_Size from the file length.
               m_Size = m_Stream.Length;
             }else m_LastResult = Result.FileNotFound;
           }break;
@@ -75,6 +74,7 @@ namespace Telvefen.Lib
             if(System.IO.File.Exists(filename)) {
               m_Stream        = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
               m_StreamReader  = new System.IO.StreamReader(m_Stream);
+              m_Size = m_Stream.Length;
             }else m_LastResult = Result.FileNotFound;
           }break;
         case AccessType.TextWrite:{
@@ -119,7 +119,7 @@ namespace Telvefen.Lib
     public Result Read(ref char[] dst){
       try
       {
-        // Reads m_Size characters, a value only BinaryRead sets. Byte length and character count
+        // Reads m_Size characters, the file length the read modes set. Byte length and character count
         // agree only for single byte text.
         int rsize = m_StreamReader.Read(dst, 0, (int)m_Size);
         if(rsize == m_Size) m_LastResult = Result.Success;
@@ -154,6 +154,7 @@ namespace Telvefen.Lib
     }
 
     public Result Write(byte[] src, int offset, int size){
+      m_LastResult = Result.Success;
       try
       {
         // The offset is the position in the file to write at. The source array is always read from
@@ -166,12 +167,12 @@ namespace Telvefen.Lib
         m_LastResult = Result.Exception;
         CSystem.GetInstance().SetExceptionText(e.StackTrace.ToString());
       }
-      // After a successful write this returns the previous m_LastResult unchanged; it is not reset
-      // to Success.
+      // After a successful write this returns Success.
       return m_LastResult;
     }
 
     public Result Write(char[] src){
+      m_LastResult = Result.Success;
       try
       {
         m_StreamWriter.Write(src, 0, src.Length);
