@@ -273,7 +273,7 @@ public class CFont
         float               x       = 0;        //次フォントを出す座標
 		// The height starts at one line of the dummy glyph, so a string with no breaks still
 		// reports one line. This needs the dummy glyph to exist in the table.
-		float               y       = m_FontDataDummy.m_DispH;  //次行フォントを出す座標
+		float               y       = m_FontDataDummy.m_DispH * scaleY;  //次行フォントを出す座標
         CDBFontData         fd      = null;
 
         SetMonospacedFlag( !bProportional );
