@@ -90,8 +90,7 @@ namespace Telvefen.Lib
 			// OBJ変化
 			m_FadeObjAlpha.OnUpdate();
 
-			// Open and Close both finish in Wait, so IsWait alone does not tell which one ended;
-			// the sizes do.
+			// Open finishes in Wait and Close finishes in Closed.
 			switch (m_State)
 			{
 			case State.Open:
@@ -120,7 +119,7 @@ namespace Telvefen.Lib
 
 				if (bEnd1)
 				{
-					ChangeState(State.Wait);
+					ChangeState(State.Closed);
 				}
 				break;
 
