@@ -182,11 +182,13 @@ namespace Telvefen.Lib
 			// コマンドクリア
 			for( int i = 0; i < m_CmdData.Length; i++ ) {
 				// Slots are cleared and m_CmdDataNum is reset, so any commands registered earlier
-				// are discarded. m_bEnd is not reset here.
+				// are discarded. m_bEnd is reset below.
 				m_CmdData[i].clear();
 			}
 			m_CmdDataNum	=	0;
 			m_CmdDataIndex	=	0;
+			m_bEnd			=	false;
+			m_bInitEach		=	false;
 			// 整数値クリア
 			for( int i = 0; i < m_ValueInt.Length; i++ ) {
 				m_ValueInt[i]	=	0;
@@ -221,6 +223,10 @@ namespace Telvefen.Lib
 			m_bContinue		=	true;
 			m_bNextCommand	=	false;
 			m_bResetParam	=	false;
+			if( !m_bInitEach ) {
+				InitCommand();
+				m_bInitEach	=	true;
+			}
 
 			// A jump or label loop that never reaches a wait or an end keeps this loop running
 			// inside a single call.
@@ -368,8 +374,8 @@ namespace Telvefen.Lib
 					m_bNextCommand	=	true;
 					break;
 				case CMD_WAIT_TIME:
-					// m_WaitTimer is loaded by InitCommand when this command becomes current, so
-					// it is only valid if the command is reached through the advance or jump path.
+					// m_WaitTimer is loaded by InitCommand when this command becomes current,
+					// including when it is the first command of the script.
 					if( m_WaitTimer <= 0.0f ) {
 						m_bNextCommand	=	true;
 					}else {
@@ -427,6 +433,7 @@ namespace Telvefen.Lib
 					// loading the wait timer, happens once on entry to each command.
 					InitCommand();
 					m_bResetParam	=	false;
+					m_bInitEach		=	true;
 				}
 			}
 		}
@@ -483,7 +490,7 @@ namespace Telvefen.Lib
 		public bool IsBusy()
 		{
 			// A script counts as busy from construction until an End or empty slot is reached.
-			// InitScript does not clear m_bEnd.
+			// InitScript clears m_bEnd.
 			return( !m_bEnd );
 		}
 
