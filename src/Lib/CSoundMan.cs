@@ -279,7 +279,7 @@ namespace Telvefen.Lib {
 				return;
 			}
 
-			sp.Setup( sr, volume, false, Math.Vector3.Zero, true, 0 );
+			sp.Setup( sr, volume, false, Math.Vector3.Zero, bLoop, 0 );
 			sp.Play();
 		}
 
