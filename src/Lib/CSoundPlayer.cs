@@ -217,7 +217,7 @@ namespace Telvefen.Lib {
 				s_Work.x = camPos.x - m_Pos.x;
 				s_Work.y = camPos.y - m_Pos.y;
 				s_Work.z = 0;
-				float mag = s_Work.magnitude;	// 平方根が入り重い
+				float mag = s_Work.sqrMagnitude;	// 平方根を避ける
 				if( mag <= DISTANCE_MIN_SQR ) {
 					m_VolumePan = 1.0f;
 				} else if( mag <= DISTANCE_MAX_SQR ) {
