@@ -96,7 +96,8 @@ public class CSpriteExAnimKey {
 		case SpriteAnimType.PosOffsetY:
 		case SpriteAnimType.PosOffsetZ:
 		case SpriteAnimType.Scale1:
-		case SpriteAnimType.Size:
+		case SpriteAnimType.ScaleX:
+		case SpriteAnimType.ScaleY:
 		case SpriteAnimType.Rotate:
 		case SpriteAnimType.Alpha:
 			{
@@ -111,6 +112,7 @@ public class CSpriteExAnimKey {
 			break;
 
 		case SpriteAnimType.Scale2:
+		case SpriteAnimType.Size:
 			{
 				// 2D値
 
