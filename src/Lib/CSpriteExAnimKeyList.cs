@@ -148,6 +148,11 @@ public class CSpriteExAnimKeyList
 						// reloaded when the category is Start.
 						Start( SpriteAnimCategory.Loop ) ;
 					}
+					else
+					{
+						m_KeyDataIndex++ ;
+						m_Key.Start( m_Type, m_KeyData[m_KeyDataIndex], false ) ;
+					}
 				}
 				else
 				{
