@@ -513,8 +513,8 @@ public class CSpriteList
 	//==========================================================================================================
 	public	void	AddRenderData_Polygon( CVector3Array pos, CVector2Array uv, float[] alpha, Vector3 posOffset, Color baseColor, int tri_num )
 	{
-		// Each triangle takes one sprite slot but only three vertices, so the vertex offsets stop
-		// matching the quad layout; the comment above says not to mix it with 3D.
+		// Each triangle takes one sprite slot; its third vertex is repeated as the quad's fourth
+		// vertex. The comment above says not to mix it with 3D.
 		if( (m_RenderSprNum+tri_num) > m_SpriteNum )
 		{
 			return ;
@@ -537,6 +537,8 @@ public class CSpriteList
 				idx_p++ ;
 				base_p++ ;
 			}
+			m_WorkPos[idx_p] = m_WorkPos[idx_p-1] ;
+			idx_p++ ;
 		}
 		m_OffsetPos = idx_p ;
 
@@ -555,6 +557,8 @@ public class CSpriteList
 					idx_c++ ;
 					base_a++ ;
 				}
+				m_WorkColor[idx_c] = m_WorkColor[idx_c-1] ;
+				idx_c++ ;
 			}
 			m_OffsetColor = idx_c ;
 		}
@@ -570,6 +574,8 @@ public class CSpriteList
 				idx_t++ ;
 				base_t++ ;
 			}
+			m_WorkTexCrd[idx_t] = m_WorkTexCrd[idx_t-1] ;
+			idx_t++ ;
 		}
 		m_OffsetTexCrd = idx_t ;
 
