@@ -321,9 +321,10 @@ namespace Telvefen.Lib
 		// 使用可能なシンプルスプライトを取得 (スプライトリストIDとスプライトIDから)
 		public CSpriteSimple GetUsableSimpleFromSpriteListId(SpriteListId sl_id, SpriteDataId sd_id) {
 			CSpriteSimple	sprite = this.GetUsableSimpleFromSpriteListId(sl_id);
-			// Throws if the simple pool is exhausted, because the null from the lookup is not
-			// checked.
-			sprite.SetFromSpriteDataId(sd_id);
+			// Returns null if the simple pool is exhausted.
+			if(sprite != null) {
+				sprite.SetFromSpriteDataId(sd_id);
+			}
 			return sprite;
 		}
 
@@ -334,9 +335,11 @@ namespace Telvefen.Lib
 				return null;
 			}
 
-			// A null sprite from an exhausted pool is dereferenced on the next line.
+			// A null sprite from an exhausted pool is returned as is.
 			CSpriteSimple	sprite = this.GetUsableSimpleFromSpriteListId(sprData.m_SprListId);
-			sprite.SetFromSpriteDataId(sd_id);
+			if(sprite != null) {
+				sprite.SetFromSpriteDataId(sd_id);
+			}
 			return sprite;
 		}
 
