@@ -110,6 +110,11 @@ namespace Telvefen.Lib
 			int		chip_no = (int)m_ChipNoF;
 			if(chip_no != m_ChipNo) {
 				m_ChipNo = chip_no;
+				if(m_bEnableAnim) {
+					int		cw = (int)m_ChipNum.x;
+					int		idx = Mathf.Min(chip_no, cw * (int)m_ChipNum.y - 1);
+					SetTexCoord(m_ChipOffset.x + (idx % cw) * m_ChipSize.x, m_ChipOffset.y + (idx / cw) * m_ChipSize.y, m_ChipSize.x, m_ChipSize.y);
+				}
 			}
 		}
 
@@ -439,6 +444,7 @@ namespace Telvefen.Lib
 		{
 			SetPos(x, y);
 			SetSize(w, h);
+			SetTexCoord(u, v, uw, vh);
 		}
 
 		// パラメータ設定 (スプライトデータIDから)
@@ -471,6 +477,7 @@ namespace Telvefen.Lib
 
 		// アニメ開始
 		public void StartAnim() {
+			m_bEnd = false;
 			m_ChipNo = 0;
 			m_ChipNoF = 0;
 			m_WaitTimer = 0;
