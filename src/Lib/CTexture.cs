@@ -52,15 +52,21 @@ namespace Telvefen.Lib
 			// The state goes to LoadWait while loading; Resources.Load finishes synchronously, so
 			// it is Ready before the method returns.
 			m_State = State.LoadWait;
-			// The ctg argument is not stored, so GetResCtg returns -1 for textures made here.
-			m_ResCtg = -1;
+			// The ctg argument is stored so GetResCtg reports it for textures made here.
+			m_ResCtg = ctg;
 			
 			//テクスチャ読み込み
 			m_Tex = (Texture2D)Resources.Load( filename, typeof(Texture2D) );
 			
 			m_FileName = filename;
-			// Resources.Load returns null when the asset is missing, and reading the width then
-			// throws, leaving the slot in LoadWait.
+			// Resources.Load returns null when the asset is missing; the slot then goes back
+			// to NoLoad.
+			if( m_Tex == null )
+			{
+				m_ResCtg = -1;
+				m_State = State.NoLoad;
+				return;
+			}
 			m_Size.x = m_Tex.width;
 			m_Size.y = m_Tex.height;
 			// The creator holds the first reference; each later lookup by file name adds one
@@ -100,8 +106,12 @@ namespace Telvefen.Lib
 		/// </summary>
 		public void Release()
 		{
-			// The Texture2D reference and file name are kept, but lookups match only Ready slots,
-			// so a released slot is not found again.
+			// A texture created by size is destroyed here. The Texture2D reference and file name
+			// are kept, but lookups match only Ready slots, so a released slot is not found again.
+			if( m_FileName == null && m_Tex != null )
+			{
+				Object.Destroy( m_Tex );
+			}
 			m_Size.x = 0;
 			m_Size.y = 0;
 			m_RefCount = 0;

@@ -130,8 +130,6 @@ namespace Telvefen.Lib
 		public void DeleteTextureFromResCtg( int ctg )
 		{
 			for( int i = 0; i < m_TexList.Length; ++i ){
-				// Create always stores -1 as the category, so only ctg -1 can match textures made
-				// through this class.
 				if( m_TexList[i].IsUsed() && (m_TexList[i].GetResCtg() == ctg) ){
 					if( m_TexList[i].IsReady() == true ){
 						m_TexList[i].DecRefCount();

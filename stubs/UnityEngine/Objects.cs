@@ -20,6 +20,10 @@ namespace UnityEngine
 			copy.transform.position = position;
 			return copy;
 		}
+
+		public static void Destroy(Object obj)
+		{
+		}
 	}
 
 	public class GameObject : Object
