@@ -217,6 +217,9 @@ namespace Telvefen.Lib
 					break;
 				case TouchPhase.Stationary:
 					// 触ってる位置変化なし
+					if( touchData != null ){
+						touchData.SetPos( data.m_PosX, data.m_PosY );
+					}
 					break;
 			}
 			
