@@ -251,6 +251,7 @@ namespace Telvefen.Lib
 						}
 
 						m_State = State.Idle;
+						m_bCheckedValidArea = false;
 					}
 				}
 			}
@@ -571,7 +572,7 @@ namespace Telvefen.Lib
 				{
 					// The special object's result is overwritten when any valid list child exists.
 					// Only the list loop decides the final return value.
-					ret = m_SpObj.StartAction_SetCursorRelative( cursor, false, bNow );
+					ret = m_SpObj.StartAction_SetCursor( cursor, false, bNow );
 				}
 				for( int i=0; i<m_List.Length; i++ )
 				{
