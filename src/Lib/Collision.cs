@@ -189,22 +189,22 @@ namespace Telvefen.Lib{
 			if( box0.x + box0.w <= box1.x ) return false;
 			if( box0.y + box0.h <= box1.y ) return false;
 			float l, r;
-			// Each branch assumes the later-starting box ends inside the other; when one box
-			// contains the other on an axis, r is the outer box's far edge, not the overlap's.
+			// Each branch takes the nearer of the two far edges, so r stays the overlap's far
+			// edge even when one box contains the other on an axis.
 			if( box0.x < box1.x ){
 				l = box1.x;
-				r = box0.x + box0.w;
+				r = Mathf.Min( box0.x + box0.w, box1.x + box1.w );
 			}else{
 				l = box0.x;
-				r = box1.x + box1.w;
+				r = Mathf.Min( box0.x + box0.w, box1.x + box1.w );
 			}
 			float u, d;
 			if( box0.y < box1.y ){
 				u = box1.y;
-				d = box0.y + box0.h;
+				d = Mathf.Min( box0.y + box0.h, box1.y + box1.h );
 			}else{
 				u = box0.y;
-				d = box1.y + box1.h;
+				d = Mathf.Min( box0.y + box0.h, box1.y + box1.h );
 			}
 			rColPos.x = l + (r-l)*0.5f;
 			rColPos.y = u + (d-u)*0.5f;
@@ -310,18 +310,18 @@ namespace Telvefen.Lib{
 								float l, r;
 								if( box.x < box2.x ){
 									l = box2.x;
-									r = box.x + box.w;
+									r = Mathf.Min( box.x + box.w, box2.x + box2.w );
 								}else{
 									l = box.x;
-									r = box2.x + box2.w;
+									r = Mathf.Min( box.x + box.w, box2.x + box2.w );
 								}
 								float u, d;
 								if( box.y < box2.y ){
 									u = box2.y;
-									d = box.y + box.h;
+									d = Mathf.Min( box.y + box.h, box2.y + box2.h );
 								}else{
 									u = box.y;
-									d = box2.y + box2.h;
+									d = Mathf.Min( box.y + box.h, box2.y + box2.h );
 								}
 								rColPos.x = l + (r-l)*0.5f;
 								rColPos.y = u + (d-u)*0.5f;
