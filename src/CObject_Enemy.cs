@@ -492,7 +492,10 @@ namespace Telvefen
 					// Each power ball is created at once and hidden until crystals of its element
 					// exist.
 					AddPowerBall( (ElementType)i );
-					pbd.m_Effect.SetVisible( false );
+					if( pbd.m_Effect != null )
+					{
+						pbd.m_Effect.SetVisible( false );
+					}
 				}
 				m_PowerBallRotate = 0f;
 
@@ -4879,7 +4882,10 @@ namespace Telvefen
 					if( bullet_id != ObjectId.Invalid )
 					{
 						obj = CreateBullet_Simple( bullet_id, m_Pos.x, m_Pos.y, m_Pos.z, ObjectSubType.Invalid, GetAttackAngle( 0f ) + angle, delay );
-						obj.SetTarget( GetTarget() );
+						if( obj != null )
+						{
+							obj.SetTarget( GetTarget() );
+						}
 					}
 				}
 				break;
@@ -6044,6 +6050,11 @@ namespace Telvefen
 				break;
 			}
 			ef = object_man.AddEffect( efId, 1000 );
+			// An empty effect pool leaves this ball unused.
+			if( ef == null )
+			{
+				return;
+			}
 
 			ef.SetPos( m_Pos );
 

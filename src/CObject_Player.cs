@@ -2495,6 +2495,10 @@ namespace Telvefen{
 						
 						if( isPlayMagicSound != false ){
 							CObject_Bullet obj = CreateBullet_Simple( oid, m_Pos.x + ofx, m_Pos.y + ofy, m_Pos.z + m_ObjData.m_BaseHeight, ost, angle, 0.0f );
+							// An empty bullet pool creates nothing, so no MP is spent.
+							if( obj == null ){
+								break;
+							}
 							obj.SetAttackValue( p_stat.GetAttack(), combine_rate, p_stat.m_DamageRandomRate, true );
 						
 							if( m_Target != null ){
@@ -2680,7 +2684,9 @@ namespace Telvefen{
 				
 				CObject_Bullet obj = CreateBullet_Simple( bullet_oid, add_vec.x+ofx, add_vec.y+ofy, z, ObjectSubType.Invalid, 0.0f, wait_time );
 				// Attack_Sub from the object data is added to the attack for wall pieces.
-				obj.SetAttackValue( psd.GetAttack()+add_col, skill_rate, psd.m_DamageRandomRate, true );
+				if( obj != null ){
+					obj.SetAttackValue( psd.GetAttack()+add_col, skill_rate, psd.m_DamageRandomRate, true );
+				}
 					  
 				// 壁の始点から、壁の生成座標へ向かう（vecの方向ベクトル）に沿って、1単位分の壁長距離づつ配置していく
 				add_vec.x += col_vec.x;
@@ -2718,7 +2724,9 @@ namespace Telvefen{
 			for( int i=0; i < count; i++ ){
 
 				CObject_Bullet obj = CreateBullet_Simple( oid, m_Pos.x+ofx, m_Pos.y+ofy, m_Pos.z+m_ObjData.m_BaseHeight, ObjectSubType.Invalid, 0.0f, add_time );
-				obj.SetAttackValue( psd.GetAttack(), skill_rate, psd.m_DamageRandomRate, true );
+				if( obj != null ){
+					obj.SetAttackValue( psd.GetAttack(), skill_rate, psd.m_DamageRandomRate, true );
+				}
 				
 				// 位置をずらす
 				ofx += col_w * 0.65f;
@@ -2896,7 +2904,9 @@ namespace Telvefen{
 						if (satD.m_WaitTime < 0.0f) {
 							CPlayerStatusData player = CPlayData.GetInstance().GetPlayerStatusData();
 							CObject_Bullet bull_obj = CreateBullet_Simple( skill_data.m_ObjectId, pos.x, pos.y, pos.z, ObjectSubType.Invalid, satD.m_Angle, 0.0f );
-							bull_obj.SetAttackValue( player.GetAttack(), satD.m_SkillRate, player.m_DamageRandomRate, true );
+							if( bull_obj != null ){
+								bull_obj.SetAttackValue( player.GetAttack(), satD.m_SkillRate, player.m_DamageRandomRate, true );
+							}
 
 							satD.m_WaitTime = 0.0f;
 							// A satellite fires once and is then removed.
@@ -3059,7 +3069,9 @@ namespace Telvefen{
 							float angle = Lib.Math.Vector2.GetVectorAngleDegFromPos( pos, obj.GetPos() );
 
 							CObject_Bullet bull_obj = CreateBullet_Simple( db_sd.m_ObjectId, pos.x, pos.y, pos.z, ObjectSubType.Invalid, angle, 0.0f );
-							bull_obj.SetAttackValue( player.GetAttack(), magD.m_SkillRate, player.m_DamageRandomRate, true );
+							if( bull_obj != null ){
+								bull_obj.SetAttackValue( player.GetAttack(), magD.m_SkillRate, player.m_DamageRandomRate, true );
+							}
 							
 							int reloadNum = db_sd.m_ParamI[0];
 							float interval = db_sd.m_ParamF[0];
