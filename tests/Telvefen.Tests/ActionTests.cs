@@ -311,8 +311,8 @@ namespace Telvefen.Tests
 		public void Fail_TimeLimit_ReturnSkipsTheResultAfterTwoSeconds()
 		{
 			// S1A4 (20 s a map, 60 s in all): the generator is shot, the player waits. Play time
-			// runs out at frame 4018; the failed result is up at 4333. Return 1.1 s later does
-			// nothing; Return after 2 s ends it and the menu opens.
+			// runs out at frame 4018; the failed result is up at 4333, its jingle played once.
+			// Return 1.1 s later does nothing; Return after 2 s ends it and the menu opens.
 			string[] shots = { "430 key Z", "460 key Z", "490 key Z", "520 key Z" };
 			GameRun early = GameRun.Start(4450, null, Keys.Menu(1).Concat(shots).Concat("4400 key Return"));
 			Assert.DoesNotContain("exception", early.Output);
@@ -320,6 +320,7 @@ namespace Telvefen.Tests
 			Assert.False((bool)early.Call(early.Instance("Telvefen.CDispResult"), "IsEnd"));
 			Assert.Equal(0f, (float)early.Call(early.Instance("Telvefen.CPlayData"), "GetRestTime"));
 			Assert.Equal(200f, (float)GameRun.Field(Status(early), "m_Hp"));
+			Assert.False((bool)early.Call(early.Static("Telvefen.Lib.CSoundMan", "GetInstance"), "IsPlayingBgmAll"));
 
 			GameRun skipped = GameRun.Start(4560, null, Keys.Menu(1).Concat(shots).Concat("4400 key Return", "4460 key Return"));
 			Assert.Equal("EventSelect", Sequence(skipped));
@@ -341,11 +342,23 @@ namespace Telvefen.Tests
 			Assert.InRange((float)resumed.Call(resumed.Instance("Telvefen.CPlayData"), "GetPlayTime_Phase"), 73 / 60f, 75 / 60f);
 
 			// Down, Return: Abort fades out, saves the record file (on a worker thread, which the
-			// test waits for) and opens the menu.
+			// test waits for) and opens the menu. The stage's textures are freed: as many are in
+			// use as in the menu of a fresh start.
 			GameRun aborted = GameRun.Start(600, null, Keys.Menu(1).Concat("450 key W", "480 key DownArrow", "500 key Return"));
 			Assert.Equal("EventSelect", Sequence(aborted));
 			aborted.Call(aborted.Instance("Telvefen.CSaveData"), "Wait");
 			Assert.True(new FileInfo(Path.Combine(aborted.DataDir, "FileDemo.svb")).Length > 0);
+			Assert.Equal(UsedTextures(GameRun.Start(240)), UsedTextures(aborted));
+		}
+
+		private static int UsedTextures(GameRun run)
+		{
+			int used = 0;
+			foreach (object texture in (Array)GameRun.Field(run.Static("Telvefen.Lib.CTextureMan", "GetInstance"), "m_TexList"))
+			{
+				used += (bool)run.Call(texture, "IsUsed") ? 1 : 0;
+			}
+			return used;
 		}
 
 		private static object FindTask(GameRun run)
