@@ -492,7 +492,10 @@ namespace Telvefen
 					// Each power ball is created at once and hidden until crystals of its element
 					// exist.
 					AddPowerBall( (ElementType)i );
-					pbd.m_Effect.SetVisible( false );
+					if( pbd.m_Effect != null )
+					{
+						pbd.m_Effect.SetVisible( false );
+					}
 				}
 				m_PowerBallRotate = 0f;
 
@@ -4107,7 +4110,6 @@ namespace Telvefen
 			case LogicState.MoveTarget:
 				{
 					m_MoveSpeedRate_Action = 0f;
-					m_MoveDistanceSqr = 0f;
 				}
 				break;
 			case LogicState.Attack:
@@ -4128,6 +4130,11 @@ namespace Telvefen
 			//変更後の開始処理
 			switch( state )
 			{
+			case LogicState.MoveTarget:
+				{
+					m_MoveDistanceSqr = 0f;
+				}
+				break;
 			case LogicState.Attack:
 				{
 					CAttackTableData atk_table;
@@ -4235,8 +4242,8 @@ namespace Telvefen
 			move_vec.x = m_PosPrev.x - m_Pos.x;
 			move_vec.y = m_PosPrev.y - m_Pos.y;
 			// Adds up the squared step of each frame while chasing. ChangeLogicState clears it
-			// when MoveTarget ends, and the give-up tests in each UpdateLogic_* read it right
-			// after that.
+			// when MoveTarget starts, and the give-up tests in each UpdateLogic_* read it after
+			// MoveTarget ends.
 			m_MoveDistanceSqr += move_vec.sqrMagnitude;
 
 			switch( m_LogicStatePhase )
@@ -4875,7 +4882,10 @@ namespace Telvefen
 					if( bullet_id != ObjectId.Invalid )
 					{
 						obj = CreateBullet_Simple( bullet_id, m_Pos.x, m_Pos.y, m_Pos.z, ObjectSubType.Invalid, GetAttackAngle( 0f ) + angle, delay );
-						obj.SetTarget( GetTarget() );
+						if( obj != null )
+						{
+							obj.SetTarget( GetTarget() );
+						}
 					}
 				}
 				break;
@@ -5592,6 +5602,7 @@ namespace Telvefen
 
 					int fix_big_instant_num = ( bEasyOrNormal == true )? 3: 4;
 					float fix_big_instant_delay = 0.25f;
+					// Offsets from the player: each strike adds its target's position when it starts.
 					float posx = 0f;
 					float posy = 0f;
 
@@ -6039,6 +6050,11 @@ namespace Telvefen
 				break;
 			}
 			ef = object_man.AddEffect( efId, 1000 );
+			// An empty effect pool leaves this ball unused.
+			if( ef == null )
+			{
+				return;
+			}
 
 			ef.SetPos( m_Pos );
 
