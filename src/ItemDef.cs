@@ -6,8 +6,8 @@ namespace Telvefen
 	public class ItemDef
 	{
 		/// <summary>
-		/// Unity's Color takes floats from 0 to 1, so 0xff here is 255, far above 1, not full
-		/// intensity.
+		/// Components run from 0 to 255, as in LibDef's colours; SetColor divides them by 255, so
+		/// 0xff here is full intensity.
 		/// </summary>
 		public static Color COLOR_NORMAL = new Color(0xff, 0xff, 0xff, 0xff);
 		public static Color COLOR_VALUE_DOWN = new Color(0xff, 0x80, 0x80, 0xff);
