@@ -336,11 +336,7 @@ namespace Telvefen.Lib
 			}
 
 			// A null sprite from an exhausted pool is returned as is.
-			CSpriteSimple	sprite = this.GetUsableSimpleFromSpriteListId(sprData.m_SprListId);
-			if(sprite != null) {
-				sprite.SetFromSpriteDataId(sd_id);
-			}
-			return sprite;
+			return this.GetUsableSimpleFromSpriteListId(sprData.m_SprListId, sd_id);
 		}
 
 		// 使用可能なトレイルスプライトを取得 (スプライトIDから)
