@@ -188,24 +188,12 @@ namespace Telvefen.Lib{
 			if( box0.y >= box1.y + box1.h ) return false;
 			if( box0.x + box0.w <= box1.x ) return false;
 			if( box0.y + box0.h <= box1.y ) return false;
-			float l, r;
-			// Each branch takes the nearer of the two far edges, so r stays the overlap's far
-			// edge even when one box contains the other on an axis.
-			if( box0.x < box1.x ){
-				l = box1.x;
-				r = Mathf.Min( box0.x + box0.w, box1.x + box1.w );
-			}else{
-				l = box0.x;
-				r = Mathf.Min( box0.x + box0.w, box1.x + box1.w );
-			}
-			float u, d;
-			if( box0.y < box1.y ){
-				u = box1.y;
-				d = Mathf.Min( box0.y + box0.h, box1.y + box1.h );
-			}else{
-				u = box0.y;
-				d = Mathf.Min( box0.y + box0.h, box1.y + box1.h );
-			}
+			// The overlap runs from the later near edge to the nearer far edge, also when one box
+			// contains the other on an axis.
+			float l = Mathf.Max( box0.x, box1.x );
+			float r = Mathf.Min( box0.x + box0.w, box1.x + box1.w );
+			float u = Mathf.Max( box0.y, box1.y );
+			float d = Mathf.Min( box0.y + box0.h, box1.y + box1.h );
 			rColPos.x = l + (r-l)*0.5f;
 			rColPos.y = u + (d-u)*0.5f;
 			return true;
@@ -307,22 +295,10 @@ namespace Telvefen.Lib{
 								box.y < box2.y + box2.h &&
 								box.x + box.w > box2.x &&
 								box.y + box.h > box2.y ){
-								float l, r;
-								if( box.x < box2.x ){
-									l = box2.x;
-									r = Mathf.Min( box.x + box.w, box2.x + box2.w );
-								}else{
-									l = box.x;
-									r = Mathf.Min( box.x + box.w, box2.x + box2.w );
-								}
-								float u, d;
-								if( box.y < box2.y ){
-									u = box2.y;
-									d = Mathf.Min( box.y + box.h, box2.y + box2.h );
-								}else{
-									u = box.y;
-									d = Mathf.Min( box.y + box.h, box2.y + box2.h );
-								}
+								float l = Mathf.Max( box.x, box2.x );
+								float r = Mathf.Min( box.x + box.w, box2.x + box2.w );
+								float u = Mathf.Max( box.y, box2.y );
+								float d = Mathf.Min( box.y + box.h, box2.y + box2.h );
 								rColPos.x = l + (r-l)*0.5f;
 								rColPos.y = u + (d-u)*0.5f;
 								return true;
