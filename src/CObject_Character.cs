@@ -169,9 +169,7 @@ namespace Telvefen{
 
 					float rad = Utility.DegToRad( m_ShakeRotate );
 					m_PosOffsetShake.x	= Mathf.Cos( rad ) * Utility.RAND_F_BS( 0.0f, m_ShakePower.x );
-					// The shake offset keeps a fixed 0.5 on y and puts the random sway on x and z.
-					m_PosOffsetShake.y	= 0.5f;
-					m_PosOffsetShake.z	= Mathf.Sin( rad ) * Utility.RAND_F_BS( 0.0f, m_ShakePower.y );
+					m_PosOffsetShake.y	= Mathf.Sin( rad ) * Utility.RAND_F_BS( 0.0f, m_ShakePower.y );
 				}else{
 					EndShake();
 				}

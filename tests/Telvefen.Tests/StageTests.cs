@@ -126,6 +126,15 @@ namespace Telvefen.Tests
 			Assert.Equal(new[] { "BULLET_FIRE_BALL_2", "BULLET_THUNDER_BLADE_2_CN" }, bullets.ToArray());
 			// 10 MP per cast, from the maximum of G2 (recovery waits while a gauge reloads).
 			Assert.Equal(230, (int)(float)GameRun.Field(psd, "m_Mp"));
+
+			// S1A4P3: the boss dies to the shots (by frame 1875) and fades for 2.5 s, swaying on
+			// y by up to 5 units a side (its x power is 0), not on z.
+			GameRun dying = GameRun.Start(1950, null, Stage1);
+			object boss = dying.Call(dying.Instance("Telvefen.CObjectMan"), "GetObjectFromIndex", ObjectType.Enemy, 0);
+			Assert.Equal("Die", GameRun.Field(boss, "m_State").ToString());
+			object shake = GameRun.Field(boss, "m_PosOffsetShake");
+			Assert.NotEqual(0.5f, (float)GameRun.Field(shake, "y"));
+			Assert.Equal(0f, (float)GameRun.Field(shake, "z"));
 		}
 
 		[Fact]
