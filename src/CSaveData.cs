@@ -225,14 +225,15 @@ namespace Telvefen
             }
         }
         /// <summary>
-        /// Does not call Wait, so starting this while a save is running lets Clear overwrite the
-        /// buffer the worker is using.
+        /// Waits for a running save before Clear, as SaveFile does.
         /// </summary>
         public Result SaveFileCurrent()
         {
             Result resCode;
 
             CGameData gd = CGameData.GetInstance();
+
+            Wait();
 
             Clear();
 
@@ -774,6 +775,7 @@ namespace Telvefen
 
         private void StartSaveFile()
         {
+            m_bBusy = true;
             ThreadPool.QueueUserWorkItem( m_WaitCallback );
         }
 
@@ -939,8 +941,7 @@ namespace Telvefen
         }
         private void ProcThread_SaveFile()
         {
-            // Set on the worker thread, so IsBusy can still be false right after StartSaveFile
-            // returns.
+            // StartSaveFile sets it before queueing; a waiting SaveFile comes straight here.
             m_bBusy = true;
             m_Result = Result.Invalid;
 
