@@ -35,9 +35,8 @@ namespace Telvefen.Lib
 			{
 				float n = vec.magnitude;
 
-				// Only NaN is guarded; a zero vector has magnitude 0 and divides to NaN
-				// components.
-				if(!float.IsNaN(n))
+				// A NaN or zero magnitude leaves the vector as it is, so a zero vector stays zero.
+				if(!float.IsNaN(n) && n != 0.0f)
 				{
 					vec.x /= n;
 					vec.y /= n;
@@ -48,9 +47,8 @@ namespace Telvefen.Lib
 			{
 				float n = vec_src.magnitude;
 
-				// When the magnitude is NaN the source is copied unnormalized; zero length still
-				// divides by 0.
-				if(!float.IsNaN(n))
+				// When the magnitude is NaN or zero the source is copied unnormalized.
+				if(!float.IsNaN(n) && n != 0.0f)
 				{
 					vec_dst.x = vec_src.x / n;
 					vec_dst.y = vec_src.y / n;
@@ -161,8 +159,8 @@ namespace Telvefen.Lib
 				v2.y = pos2.y - pos1.y;
 				Normalize(ref v2);
 
-				// Truncated to whole degrees, so 45.9 becomes 45; an invalid angle turns MaxValue
-				// into an int cast.
+				// Truncated to whole degrees, so 45.9 becomes 45; equal positions give no angle, and
+				// MaxValue goes into the int cast.
 				deg = (int)Utility.RadToDeg(GetVectorAngleRad(v1, v2));
 
 				return deg;
@@ -174,7 +172,7 @@ namespace Telvefen.Lib
 				UnityEngine.Vector2 v1, 
 				UnityEngine.Vector2 v2)
 			{
-				// Unit vector pointing from v1 to v2; equal points give a zero-length division.
+				// Unit vector pointing from v1 to v2; equal points give the zero vector.
 				dir.x = v2.x - v1.x; 
 				dir.y = v2.y - v1.y; 
 
@@ -216,7 +214,7 @@ namespace Telvefen.Lib
 			{
 				float n = vec.magnitude;
 
-				if(!float.IsNaN(n))
+				if(!float.IsNaN(n) && n != 0.0f)
 				{
 					vec.x /= n;
 					vec.y /= n;
@@ -229,7 +227,7 @@ namespace Telvefen.Lib
 			{
 				float n = vec_src.magnitude;
 
-				if(!float.IsNaN(n))
+				if(!float.IsNaN(n) && n != 0.0f)
 				{
 					vec_dst.x = vec_src.x / n;
 					vec_dst.y = vec_src.y / n;
