@@ -201,9 +201,10 @@ namespace Telvefen.Lib
 		public void ChangeAnim( AnimDataId anim_id )
 		{
 			// The data must exist for anim_id, because its first cell is read right away. Frame
-			// counters restart, but the loop, pause and end flags are kept.
+			// counters and the end flag restart, but the loop and pause flags are kept.
 			m_AnimData = CDBParam.GetAnimData( anim_id );
 			m_AnimDataId = anim_id;
+			m_bEnd = false;
 
 			m_LocalFrameF = 0;
 			m_LocalFrame = 0;
