@@ -125,6 +125,7 @@ namespace Telvefen.Lib {
 			m_BoudingBox.y = min_y;
 			m_BoudingBox.w = max_x - min_x;
 			m_BoudingBox.h = max_y - min_y;
+			m_BoudingBox.Calc();
 		}
 		
 		/// <summary>
