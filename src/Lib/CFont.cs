@@ -1102,6 +1102,7 @@ public class CPanel
     	CSpriteSimple spr = CSpriteMan.GetInstance().GetUsableSimpleFromSpriteListId( m_SprListId );
         spr.SetSize( disp_w, disp_h );
         spr.SetTexCoord( tex_u, tex_v, tex_w, tex_h );
+        spr.SetFlip( bFlipH, bFlipV );
         m_Spr[(int)spr_id] = spr;
     }
 
