@@ -591,10 +591,8 @@ namespace Telvefen.Lib
 		コマンド登録 - 実数値が指定値より小さいかによるジャンプ
 		========================================
 		*/
-		public void addCommand_IfValFloatLess( int val_no, int val, int label1, int label2 )
+		public void addCommand_IfValFloatLess( int val_no, float val, int label1, int label2 )
 		{
-			// The float threshold parameter is declared as int, so fractional thresholds cannot be
-			// passed through this method.
 			addCommand_IfValFloat( CMD_IF_VAL_FLOAT_LESS, val_no, val, label1, label2 );
 		}
 
@@ -604,7 +602,7 @@ namespace Telvefen.Lib
 		コマンド登録 - 実数値が指定値より大きいかによるジャンプ
 		========================================
 		*/
-		public void addCommand_IfValFloatGreater( int val_no, int val, int label1, int label2 )
+		public void addCommand_IfValFloatGreater( int val_no, float val, int label1, int label2 )
 		{
 			addCommand_IfValFloat( CMD_IF_VAL_FLOAT_GREAGER, val_no, val, label1, label2 );
 		}
@@ -634,7 +632,7 @@ namespace Telvefen.Lib
 		コマンド登録 - タイマー値が指定値より小さいかによるジャンプ
 		========================================
 		*/
-		public void addCommand_IfTimerLess( int val_no, int val, int label1, int label2 )
+		public void addCommand_IfTimerLess( int val_no, float val, int label1, int label2 )
 		{
 			addCommand_IfTimer( CMD_IF_TIMER_LESS, val_no, val, label1, label2 );
 		}
@@ -645,7 +643,7 @@ namespace Telvefen.Lib
 		コマンド登録 - タイマー値が指定値より大きいかによるジャンプ
 		========================================
 		*/
-		public void addCommand_IfTimerGreater( int val_no, int val, int label1, int label2 )
+		public void addCommand_IfTimerGreater( int val_no, float val, int label1, int label2 )
 		{
 			addCommand_IfTimer( CMD_IF_TIMER_GREATER, val_no, val, label1, label2 );
 		}
