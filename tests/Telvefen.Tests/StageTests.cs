@@ -128,7 +128,7 @@ namespace Telvefen.Tests
 			Assert.Equal(230, (int)(float)GameRun.Field(psd, "m_Mp"));
 
 			// S1A4P3: the boss dies to the shots (by frame 1875) and fades for 2.5 s, swaying on
-			// y by up to 5 units a side (its x power is 0), not on z.
+			// y by up to 5 times its base scale a side (its x power is 0), not on z.
 			GameRun dying = GameRun.Start(1950, null, Stage1);
 			object boss = dying.Call(dying.Instance("Telvefen.CObjectMan"), "GetObjectFromIndex", ObjectType.Enemy, 0);
 			Assert.Equal("Die", GameRun.Field(boss, "m_State").ToString());
